@@ -1,0 +1,70 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using Prisarex.Extensions.V2;
+using Prisarex.Extensions.WPF.V2.Interfaces;
+
+namespace Prisarex.Extensions.WPF.V2.Models;
+
+/// <summary>
+/// Compares items by one property's value; the comparison is only set up through CustomSort, so
+/// Compare fails on an instance that never called it.
+/// </summary>
+internal class CustomSortComparer<T> : ICustomSortComparer<T>
+{
+    public void Sort(ObservableCollectionEx<T> targetCollection, string propertyName, ListSortDirection direction)
+    {
+        InternalSorting internalSorting = new InternalSorting(propertyName, direction);
+        // OrderBy is a stable sort, so items that compare equal, including those with a null
+        // property value, keep their current relative order.
+        T[] array = targetCollection.OrderBy(x => x, internalSorting).ToArray();
+        targetCollection.SynchCollection(array, true);
+    }
+
+    internal void CustomSort(string propertyName, ListSortDirection direction)
+    {
+        // Descending just negates each comparison result, so no second comparison routine is
+        // needed.
+        var dir = direction == ListSortDirection.Ascending ? 1 : -1;
+        _myCompare = (a, b) => CompareTo(a, b, propertyName) * dir;
+    }
+    
+    
+    private static int CompareTo(object a, object b, string propertyName)
+    {
+        PropertyInfo propA = a.GetType().GetPropertyExtended(propertyName);
+        object propValA = propA.GetValue(a, null);
+        // A null on either side counts as equal, so null values are left where they sit relative
+        // to their neighbours.
+        if (propValA == null) return 0;
+        
+        object propValB = b.GetType().GetPropertyExtended(propertyName).GetValue(b, null);
+        if (propValB == null) return 0;
+
+        // The lookup needs a CompareTo taking the property's own type; if the type has none, every
+        // pair counts as equal and the order stays as it was.
+        MethodInfo methodCompareTo = propA.PropertyType.GetMethod("CompareTo", new[]{propA.PropertyType});
+        if (methodCompareTo == null) return 0;
+        
+
+        var result = methodCompareTo.Invoke(propValA, new object[] { propValB })!;
+        return Convert.ToInt32(result);
+    }
+
+    public int Compare(T x, T y)
+    {
+        return _myCompare(x, y);
+    }
+
+    private class InternalSorting : CustomSortComparer<T>
+    {
+        public InternalSorting(string propertyName, ListSortDirection direction)
+        {
+            CustomSort(propertyName, direction);
+        }
+    }
+
+    protected delegate int TwoArgDelegate(T arg1, T arg2);
+    private TwoArgDelegate? _myCompare = null; 
+}

@@ -1,0 +1,10 @@
+using Avalonia.Controls;
+
+namespace Prisarex.Weather.Views;
+
+public partial class RootView : UserControl
+{
+
+    // ── constructor ────────────────────────────────────────────────────────
+    public RootView() => InitializeComponent();
+}
