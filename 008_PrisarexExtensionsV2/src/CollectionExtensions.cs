@@ -229,7 +229,7 @@ public static class CollectionExtensions
     /// </summary>
     /// <param name="enumerable">The enumerable.</param>
     /// <returns>type.</returns>
-    public static Type? GetEnumeratedType(IEnumerable enumerable)
+    public static Type? GetEnumeratedType(this IEnumerable enumerable)
     {
         // The first generic argument of the concrete runtime type is used: List<int> gives int,
         // while an array or a non-generic collection gives null.
