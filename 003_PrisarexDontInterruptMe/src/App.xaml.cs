@@ -21,7 +21,7 @@ namespace Prisarex.DontInterruptMe
 
 		private static FocusController _focusController;
 
-		private Boolean _isEnabled;
+		private static Boolean _isEnabled;
 		private Boolean _runOnStartup;
 		private Boolean _isAdministrator;
 
@@ -33,7 +33,12 @@ namespace Prisarex.DontInterruptMe
 
 			// StartInstance returns true when another instance already holds the mutex.
 			if ( StartInstance() )
+			{
+				// Shutdown only queues the exit; without the return this second instance would
+				// still lock focus, add a tray icon and unlock the first instance's lock in OnExit.
 				Current.Shutdown( 1 );
+				return;
+			}
 
 			_isEnabled       = true;
 			_isAdministrator = IsAdministrator();
@@ -202,10 +207,10 @@ namespace Prisarex.DontInterruptMe
 				var hookStruct = (KBLLHOOKSTRUCT)Marshal.PtrToStructure( lParam, typeof(KBLLHOOKSTRUCT) );
 
 				// Focus locking pauses while Alt is down and Tab is pressed, and any other key
-				// event resumes it.
+				// event resumes it while Enabled is checked.
 				if ( ( EventHelper.GetKeyState( (Int32)VirtualKeyCode.VK_MENU ) != 0 ) && ( hookStruct.KeyCode == (UInt32)VirtualKeyCode.VK_TAB ) )
 					_focusController?.Stop();
-				else
+				else if ( _isEnabled )
 					_focusController?.Start();
 			}
 
