@@ -143,7 +143,7 @@ internal static class WmiMethods
 			if (!values.TryGetValue(a.GetValueOrDefault("sValueName") as string ?? "", out var value)) return 2;
 			// 0x80041005: type mismatch.
 			if (value.Type != type) return 0x80041005;
-			o[name] = type == 4 ? Convert.ToUInt32(value.Value) : value.Value;
+			o[name] = type == 4 ? Convert.ToUInt32(value.Value) : (value.Value as Array)?.Clone() ?? value.Value;
 			return 0;
 		}
 	}

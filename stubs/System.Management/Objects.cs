@@ -57,7 +57,7 @@ public class ManagementBaseObject : IDisposable
 		lock (Props)
 		{
 			foreach (var n in names ?? Props.Keys.Where(k => !k.StartsWith("__")))
-				copy.Props[n] = Props.TryGetValue(n, out var v) ? v : null;
+				copy.Props[n] = Props.TryGetValue(n, out var v) ? (v as Array)?.Clone() ?? v : null;
 		}
 		return copy;
 	}

@@ -748,7 +748,7 @@ namespace Prisarex.AstronomyV2.WMI.Hardware
                     }
                     if (wqlObj["Availability"] != null)
                     {
-                        disk.Availability = (Enums.DeviceAvailability)(wqlObj["Availability"]);
+                        disk.Availability = (Enums.DeviceAvailability)Convert.ToInt32(wqlObj["Availability"]);
                     }
                     if (wqlObj["DeviceID"] != null)
                     {
@@ -888,7 +888,7 @@ namespace Prisarex.AstronomyV2.WMI.Hardware
                     }
                     if (wqlObj["StatusInfo"] != null)
                     {
-                        disk.StatusInfo = (Enums.DriveStatusInfo)(wqlObj["StatusInfo"]);
+                        disk.StatusInfo = (Enums.DriveStatusInfo)Convert.ToInt32(wqlObj["StatusInfo"]);
                     }
                     if (wqlObj["DriveType"] != null)
                     {

@@ -1,4 +1,4 @@
-using Prisarex.AstronomyV2.WMI.Enums;
+using Prisarex.Models.V2.Enums;
 
 namespace Prisarex.AstronomyV2.WMI.Hardware
 {

@@ -1,5 +1,5 @@
 using System;
-using Prisarex.AstronomyV2.WMI.Enums;
+using Prisarex.Models.V2.Enums;
 
 namespace Prisarex.AstronomyV2.WMI.Hardware
 {

@@ -670,11 +670,11 @@ namespace Prisarex.AstronomyV2.WMI.Processes
                 // empty.
                 if (outParams != null)
                 {
-                    var res = Convert.ToInt32(outParams["ProcessId"]);
+                    var res = Convert.ToInt32(outParams["ReturnValue"]);
                     switch (res)
                     {
                         case 0:
-                            ret = "The file or path was not found.";
+                            ret = "";
                             break;
                         case 2:
                             ret = "Access Denied";

@@ -38,7 +38,7 @@ namespace Prisarex.AstronomyV2.WMI.Registry
                 //Get a list of all subkeys
                 ManagementBaseObject inParams = registry.GetMethodParameters("GetStringValue");
                 // hDefKey takes the hive as an unsigned 32-bit number.
-                inParams["hDefKey"] = System.Convert.ToUInt32(registryRoot);
+                inParams["hDefKey"] = unchecked((uint)registryRoot);
                 inParams["sSubKeyName"] = regpath;
                 ManagementBaseObject outParams = registry.InvokeMethod("EnumKey", inParams, null);
 
@@ -74,7 +74,7 @@ namespace Prisarex.AstronomyV2.WMI.Registry
             {
                 //Get a list of all values
                 ManagementBaseObject inParams = registry.GetMethodParameters("GetStringValue");
-                inParams["hDefKey"] = Convert.ToUInt32(registryRoot);
+                inParams["hDefKey"] = unchecked((uint)registryRoot);
                 inParams["sSubKeyName"] = regpath;
                 // EnumValues returns value names in sNames and their registry types in Types,
                 // matched by index.
@@ -122,7 +122,7 @@ namespace Prisarex.AstronomyV2.WMI.Registry
             ManagementClass registry = new ManagementClass(msreg, path, null);
 
             ManagementBaseObject inParams = registry.GetMethodParameters("GetStringValue");
-            inParams["hDefKey"] = Convert.ToUInt32(registryRoot);
+            inParams["hDefKey"] = unchecked((uint)registryRoot);
             inParams["sSubKeyName"] = sSubKeyName;
             inParams["sValueName"] = sValueName;
 
