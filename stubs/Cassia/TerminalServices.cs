@@ -3,10 +3,27 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+#if NETFRAMEWORK
 using System.Security.Principal;
+#endif
 
 namespace Cassia
 {
+#if !NETFRAMEWORK
+    /// <summary>The session's account, DOMAIN\user (the framework's NTAccount works on Windows only).</summary>
+    public sealed class NTAccount
+    {
+        private readonly string _value;
+
+        public NTAccount(string domainName, string accountName)
+        {
+            _value = string.IsNullOrEmpty(domainName) ? accountName : domainName + "\\" + accountName;
+        }
+
+        public override string ToString() => _value;
+    }
+#endif
+
     public enum ConnectionState
     {
         Active,

@@ -87,7 +87,7 @@ public class ManagementObject : ManagementBaseObject
 			if (!parameters[i].IsOut) inParams[parameters[i].Name] = args[i];
 		var outParams = InvokeMethod(methodName, inParams, null);
 		for (var i = 0; i < parameters.Length && args != null && i < args.Length; i++)
-			if (parameters[i].IsOut) args[i] = outParams[parameters[i].Name];
+			if (parameters[i].IsOut) args[i] = outParams.Props.GetValueOrDefault(parameters[i].Name);
 		return outParams["ReturnValue"];
 	}
 

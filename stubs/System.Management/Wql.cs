@@ -34,7 +34,10 @@ internal static class Wql
 		Func<ManagementBaseObject, bool> where = _ => true;
 		if (p.Accept("WHERE")) where = p.Expression();
 		p.End();
-		return ns.Instances(className).Where(i => where(i)).Select(i => i.Copy(names)).ToList();
+		// Every instance of a class carries the class's properties: * is those any instance holds.
+		var instances = ns.Instances(className);
+		names ??= instances.SelectMany(i => i.Props.Keys.ToArray()).Where(k => !k.StartsWith("__")).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+		return instances.Where(i => where(i)).Select(i => i.Copy(names)).ToList();
 	}
 
 	/// <summary>The other ends of the association instances in which the given object plays Role.</summary>
