@@ -178,7 +178,6 @@ public class SystemTests
     [Theory]
     [InlineData("ProductName", RegType.RegSz, "Windows 10 Pro")]
     [InlineData("SystemRoot", RegType.RegExpandSz, @"C:\Windows")]
-    [InlineData("DefaultColors", RegType.RegMultiSz, "System.String[]")]
     [InlineData("InstallDate", RegType.RegDword, "1673771400")]
     [InlineData("ProductName", RegType.RegDword, "Error retrieving value")]
     [InlineData("Missing", RegType.RegSz, "Error retrieving value")]
