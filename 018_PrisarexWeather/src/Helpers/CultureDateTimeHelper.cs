@@ -95,8 +95,8 @@ public static class CultureDateTimeHelper
 
     private static string FormatTime(DateTime dateTime, CultureInfo culture, TimeFormatUnits timeFormat)
     {
-        // '12h' = TimeFormatUnits.Default (enum value 0)
-        return timeFormat != TimeFormatUnits.Default
+        // '12h' = TimeFormatUnits.TwelveHour (enum value 0)
+        return timeFormat != TimeFormatUnits.TwelveHour
             ? dateTime.ToString("H:mm", culture)     // 24-hour format
             : dateTime.ToString("h:mm tt", culture); // 12-hour format
     }

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using Prisarex.Weather.Configuration;
 using Prisarex.Weather.Helpers;
 using Prisarex.Weather.Models.Implementation.Condition;
-using Prisarex.Weather.Models.Implementation.Location;
 using Prisarex.Weather.Models.Implementation.Observations;
 using Prisarex.Weather.Models.Implementation.WeatherForecast;
 

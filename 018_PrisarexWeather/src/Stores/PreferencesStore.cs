@@ -478,7 +478,7 @@ public class PreferencesStore : ModelBase, IDisposable
         SelectedTimeFormatUnit = TimeFormatUnits.FirstOrDefault(x => x == Models.Implementation.TimeFormatUnits.TwelveHour);
         SelectedDistanceUnit = DistanceUnits.FirstOrDefault(x => x == Models.Implementation.DistanceUnits.Metric);
         SelectedBarometerUnit = BarometerUnits.FirstOrDefault(x => x == Models.Implementation.BarometerUnits.Millibars);
-        SelectedWindSpeedUnit = WindSpeedUnits.FirstOrDefault(x => x == Models.Implementation.WindSpeedUnits.KilometersPerHour);
+        SelectedWindSpeedUnit = WindSpeedUnits.FirstOrDefault(x => x == Models.Implementation.WindSpeedUnits.KmPerHour);
 
         SelectedLanguage = Languages.FirstOrDefault(x => x == Language.English);
         // The language is applied at once so the defaults take effect even when no stored

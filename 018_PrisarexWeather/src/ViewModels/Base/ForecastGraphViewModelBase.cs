@@ -284,14 +284,14 @@ public abstract class ForecastGraphViewModelBase : ActivatableViewModelBase
 		
 		if ( !addDate )
 		{
-			result = TimeFormat != TimeFormatUnits.AmPm
+			result = TimeFormat != TimeFormatUnits.TwelveHour
 				   ? dateTime.ToString("H:mm", CurrentCulture)
 				   : dateTime.ToString("h tt", CurrentCulture);
 
 			return result;
 		}
 
-		result = TimeFormat != TimeFormatUnits.AmPm
+		result = TimeFormat != TimeFormatUnits.TwelveHour
 			   ? dateTime.ToString("M/d - H:mm", CurrentCulture)
 			   : dateTime.ToString("M/d - h tt", CurrentCulture);
 

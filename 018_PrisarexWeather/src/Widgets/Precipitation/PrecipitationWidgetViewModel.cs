@@ -128,6 +128,6 @@ public class PrecipitationWidgetViewModel : ModelBase
         );
 
         // Any unit other than Millimeter, including the fallback, is labelled as inches.
-        MeasurementText = unit == DistanceUnits.Millimeter ? "(Measured in millimeters)" : "(Measured in inches)";
+        MeasurementText = unit == DistanceUnits.Metric ? "(Measured in millimeters)" : "(Measured in inches)";
     }
 }

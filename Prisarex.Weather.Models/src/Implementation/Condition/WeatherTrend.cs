@@ -1,0 +1,7 @@
+namespace Prisarex.Weather.Models.Implementation.Condition;
+
+public enum WeatherTrend
+{
+    Unknown,
+    Developing
+}

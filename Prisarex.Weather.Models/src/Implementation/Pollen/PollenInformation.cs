@@ -1,0 +1,16 @@
+namespace Prisarex.Weather.Models.Implementation.Pollen;
+
+/// <summary>
+/// The pollen forecast for a location, one entry a day.
+/// </summary>
+public class PollenInformation
+{
+    public double? Latitude { get; set; }
+    public double? Longitude { get; set; }
+
+    /// <summary>
+    /// Concentration unit of every value, e.g. "grains/m3".
+    /// </summary>
+    public string? Units { get; set; }
+    public List<PollenDailyEntry> Days { get; set; } = [];
+}
