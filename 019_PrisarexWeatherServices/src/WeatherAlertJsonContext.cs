@@ -9,8 +9,11 @@ using DwdWarningResponse = Prisarex.Weather.Models.Services.WeatherAlert.Dwd.Dwd
 
 namespace Prisarex.Weather.Services;
 
+[JsonSourceGenerationOptions(PropertyNameCaseInsensitive = true)]
+[JsonSerializable(typeof(DwdAlertsResponse))]
 internal partial class WeatherAlertJsonContext : JsonSerializerContext, IJsonTypeInfoResolver
 {
+#if false // pasted generator output: the source generator now writes these members
     public JsonTypeInfo<DwdAlertsResponse> DwdAlertsResponse
     {
         // This is built once per context through Options and then cached in the field, so later
@@ -174,4 +177,5 @@ internal partial class WeatherAlertJsonContext : JsonSerializerContext, IJsonTyp
         jsonTypeInfo.OriginatingResolver = this;
         return jsonTypeInfo;
     }
+#endif
 }
