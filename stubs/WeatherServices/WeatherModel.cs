@@ -34,7 +34,7 @@ public static class WeatherModel
         double season = -Math.Cos(TwoPi * (local.DayOfYear - 15) / 365.25) * Math.Sign(lat == 0 ? 1 : lat);
         double noise = Hash01(lat, lon, (long)t, 2) * 2 - 1;
 
-        double temperature = 27 - 0.42 * Math.Abs(lat) + season * (4 + 0.25 * Math.Abs(lat)) + 4.5 * Math.Sin(TwoPi * (hour - 9) / 24) +
+        double temperature = 28 - 0.38 * Math.Abs(lat) + season * (1 + 0.15 * Math.Abs(lat)) + 4.5 * Math.Sin(TwoPi * (hour - 9) / 24) +
                              2.5 * Math.Sin(TwoPi * t / (24 * 3.7) + phase) + 0.6 * noise;
         double cloud = Math.Clamp(50 + 55 * Math.Sin(TwoPi * t / (24 * 2.9) + 1.7 * phase) + 10 * noise, 0, 100);
         double humidity = Math.Clamp(55 + 0.3 * cloud - 15 * Math.Sin(TwoPi * (hour - 9) / 24) + 5 * noise, 15, 100);
