@@ -46,7 +46,7 @@ public static class Astronomy
     /// </summary>
     public static (DateTime? Rise, DateTime? Set) Crossings(Func<DateTime, double> altitude, DateOnly day, TimeZoneInfo zone, double horizon)
     {
-        DateTime start = TimeZoneInfo.ConvertTimeToUtc(day.ToDateTime(TimeOnly.MinValue), zone);
+        DateTime start = Places.ToUtc(day.ToDateTime(TimeOnly.MinValue), zone);
         DateTime? rise = null, set = null;
         double previous = altitude(start) - horizon;
         for (int minute = 1; minute <= 1440; minute++)
@@ -65,7 +65,7 @@ public static class Astronomy
     /// </summary>
     public static DateTime SolarNoon(DateOnly day, TimeZoneInfo zone, double lat, double lon)
     {
-        DateTime start = TimeZoneInfo.ConvertTimeToUtc(day.ToDateTime(TimeOnly.MinValue), zone);
+        DateTime start = Places.ToUtc(day.ToDateTime(TimeOnly.MinValue), zone);
         DateTime best = Enumerable.Range(0, 1440).Select(m => start.AddMinutes(m)).MaxBy(t => SunAltitude(t, lat, lon));
         return TimeZoneInfo.ConvertTimeFromUtc(best, zone);
     }

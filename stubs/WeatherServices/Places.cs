@@ -27,6 +27,15 @@ public static class Places
         return places;
     }
 
+    /// <summary>
+    /// UTC of a local wall-clock time; a time the spring change skips counts as an hour later.
+    /// </summary>
+    public static DateTime ToUtc(DateTime local, TimeZoneInfo zone)
+    {
+        local = DateTime.SpecifyKind(local, DateTimeKind.Unspecified);
+        return TimeZoneInfo.ConvertTimeToUtc(zone.IsInvalidTime(local) ? local.AddHours(1) : local, zone);
+    }
+
     public static double DistanceKm(double lat1, double lon1, double lat2, double lon2)
     {
         double dLat = (lat2 - lat1) * Math.PI / 180, dLon = (lon2 - lon1) * Math.PI / 180;

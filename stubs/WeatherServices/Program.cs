@@ -86,7 +86,7 @@ namespace WeatherServices
             if (List(r, "current").Any())
             {
                 var current = new JsonObject { ["time"] = slot.ToString("yyyy-MM-dd'T'HH:mm", Inv), ["interval"] = 900 };
-                T value = model(lat, lon, TimeZoneInfo.ConvertTimeToUtc(slot, zone));
+                T value = model(lat, lon, Places.ToUtc(slot, zone));
                 foreach (string v in List(r, "current")) current[v] = variables[v](value);
                 root["current"] = current;
             }
@@ -106,7 +106,7 @@ namespace WeatherServices
             Func<double, double, DateTime, T> model, double lat, double lon, TimeZoneInfo zone, IEnumerable<DateTime> localTimes)
         {
             var times = localTimes.ToList();
-            var values = times.Select(t => model(lat, lon, TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(t, DateTimeKind.Unspecified), zone))).ToList();
+            var values = times.Select(t => model(lat, lon, Places.ToUtc(t, zone))).ToList();
             var series = new JsonObject { ["time"] = new JsonArray(times.Select(t => (JsonNode?)t.ToString("yyyy-MM-dd'T'HH:mm", Inv)).ToArray()) };
             foreach (string v in List(r, block)) series[v] = new JsonArray(values.Select(x => variables[v](x)).ToArray());
             return series;
