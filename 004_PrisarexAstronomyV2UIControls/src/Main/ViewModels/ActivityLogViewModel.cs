@@ -1,6 +1,6 @@
 using System;
 using Prisarex.AstronomyV2.UI.Controls.Main.Models;
-using Prisarex.Extensions;
+using Prisarex.Extensions.Models;
 
 namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
 {
@@ -10,14 +10,14 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
 
         public ActivityLogViewModel()
         {
-            Entries = new ObservableCollectionExtender<LogModel>();
+            Entries = new ObservableCollectionEx<LogModel>();
         }
 
         #endregion
 
         #region Properties
 
-        public ObservableCollectionExtender<LogModel> Entries { get; internal set; }
+        public ObservableCollectionEx<LogModel> Entries { get; internal set; }
 
         #endregion
 

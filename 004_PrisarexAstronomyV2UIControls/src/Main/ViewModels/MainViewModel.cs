@@ -18,9 +18,9 @@ using Prisarex.AstronomyV2.WMI;
 using Prisarex.AstronomyV2.WMI.OperatingSystem;
 using Prisarex.Extensions;
 using Prisarex.Extensions.MVVM.Models;
-using Enums = Prisarex.AstronomyV2.UI.Helpers.Enums;
+using Enums = Prisarex.AstronomyV2.UI.Enums;
 using System.ComponentModel;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 
 namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
 {

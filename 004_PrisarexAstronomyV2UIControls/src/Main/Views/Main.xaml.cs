@@ -8,7 +8,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using Prisarex.AstronomyV2.UI.Controls.Main.Controllers;
 using Prisarex.AstronomyV2.UI.Controls.Main.ViewModels;
 using Prisarex.AstronomyV2.UI.Controls.Main.Views;

@@ -45,7 +45,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.NetworkPerformance.Views
         {
             menu_speed.UpdateCallBack = _vm.UpdateMenuSpeed;
             // Refresh speed starts at two seconds.
-            menu_speed.UpdateSpeed = Enums.UpdateSpeed.TwoSeconds;
+            menu_speed.UpdateSpeed = UI.Enums.UpdateSpeed.TwoSeconds;
 
             // In gridNetworkMeters the meter sits in column 0 and the history graph in column 1.
             gridNetworkMeters.Children.Add(_vm.PrgNetworkMeter);

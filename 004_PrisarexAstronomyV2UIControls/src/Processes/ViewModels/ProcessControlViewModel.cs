@@ -14,6 +14,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Processes.ViewModels
     using Controllers;
     using Enums;
     using Extensions;
+    using Extensions.Models;
     using Helpers;
     using Models;
     using WMI.Enums;
@@ -36,7 +37,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Processes.ViewModels
         private string _statusBarMemoryText = "Physical Memory: 0 K";
         private string _statusBarCPUText = "CPU Usage: 0%";
 
-        private readonly ObservableCollectionExtender<ProcessModel> _tempProcessList;        
+        private readonly ObservableCollectionEx<ProcessModel> _tempProcessList;        
         private readonly ProcessDataCollection _procDataCollection;
         private readonly ProcessPerfDataCollection _procPerfDataCollection;
         private readonly OperatingSystemDynamicCollection _osDynamicCollection;
@@ -383,7 +384,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Processes.ViewModels
             MenuPriorityCmd = new ProcessPriorityCommand(this);
             MenuPriorityActiveCmd = new MenuSetPriorityCheckboxesCommand(this);            
 
-            _tempProcessList = new ObservableCollectionExtender<ProcessModel>();
+            _tempProcessList = new ObservableCollectionEx<ProcessModel>();
 
             // Must run before the collection is built, because the collection receives
             // _processConfig as it stands here. Later column toggles reach it through

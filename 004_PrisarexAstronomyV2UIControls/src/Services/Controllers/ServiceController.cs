@@ -56,7 +56,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Services.Controllers
         public static string GetProcessName(int pid)
         {
             string name =
-                (string) App.GlobalVars.TabViewDispatcher.CallMethod(Enums.TabViews.Processes, "GetProcessName", new object[]
+                (string) App.GlobalVars.TabViewDispatcher.CallMethod(UI.Enums.TabViews.Processes, "GetProcessName", new object[]
                                    {
                                        pid
                                    });

@@ -362,7 +362,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Services.ViewModels
         /// </summary>
         public void GoToRelatedProcess()
         {
-            App.GlobalVars.TabViewDispatcher.CallMethod(Enums.TabViews.Processes, "GoToProcess", CurrentViewItem.PID);
+            App.GlobalVars.TabViewDispatcher.CallMethod(UI.Enums.TabViews.Processes, "GoToProcess", CurrentViewItem.PID);
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace Prisarex.AstronomyV2.UI
         {
             // Built in the constructor, before the startup window loads, so the profile temp
             // folder exists before any view uses it.
-            GlobalVars = new GlobalMembers {ThreadQueueManager = new ThreadQueueManager(threadCount: 4, processThreadMilliSecond: 300)};
+            GlobalVars = new GlobalMembers {ThreadQueueManager = new ThreadQueueManager(maxQueueLength: 4, interval: 300)};
             System.IO.Directory.CreateDirectory(GlobalVars.ProfileTempPath);
         }
 

@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using Prisarex.AstronomyV2.UI.Helpers.Enums;
+using Prisarex.AstronomyV2.UI.Enums;
 
 namespace Prisarex.AstronomyV2.UI.Helpers
 {
