@@ -28,6 +28,14 @@ namespace Xceed.Wpf.Toolkit
         public ChildWindow()
         {
             Visibility = Visibility.Collapsed;
+            // Drawn as a bordered box over the owner's content.
+            var border = new FrameworkElementFactory(typeof(Border));
+            border.SetValue(Border.BackgroundProperty, SystemColors.WindowBrush);
+            border.SetValue(Border.BorderBrushProperty, SystemColors.ActiveBorderBrush);
+            border.SetValue(Border.BorderThicknessProperty, new Thickness(1));
+            border.SetValue(Border.PaddingProperty, new Thickness(8));
+            border.AppendChild(new FrameworkElementFactory(typeof(ContentPresenter)));
+            Template = new ControlTemplate(typeof(ChildWindow)) { VisualTree = border };
         }
 
         public WindowStartupLocation WindowStartupLocation

@@ -62,7 +62,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
             RegistrationInfo = new RegistrationInfo();
             // The passcode and version text must match those used in RegistrationWindowViewModel,
             // or every stored value decrypts to "".
-            var info = RegistrationController.SetRegistration("{REGISTRATION-PASSCODE-PLACEHOLDER}", "Version 2");
+            var info = RegistrationController.SetRegistration("{457A1758-3EED-4641-AE57-50F84D3DA5A2}", "Version 2");
 
             // These defaults remain when SetRegistration returns null, meaning the EULA was not
             // accepted.

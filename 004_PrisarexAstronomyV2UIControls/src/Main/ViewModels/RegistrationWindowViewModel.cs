@@ -65,11 +65,11 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
         /// </summary>
         public void ValidateRegistrationInformation()
         {
-            if (RegistrationController.RegisterUser("{REGISTRATION-PASSCODE-PLACEHOLDER}", "Version 2", Name, Company, Serial))
+            if (RegistrationController.RegisterUser("{457A1758-3EED-4641-AE57-50F84D3DA5A2}", "Version 2", Name, Company, Serial))
             {
                 // SetRegistration returns null when the EULA has not been accepted, so
                 // RegistrationInfo can become null here even after a successful registration.
-                RegistrationInfo = RegistrationController.SetRegistration("{REGISTRATION-PASSCODE-PLACEHOLDER}", "Version 2");
+                RegistrationInfo = RegistrationController.SetRegistration("{457A1758-3EED-4641-AE57-50F84D3DA5A2}", "Version 2");
                 MessageBox.Show("You have successfully registered your copy of Astronomy!", "Validation result", MessageBoxButton.OK, MessageBoxImage.Information);
             }
             else
@@ -83,7 +83,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
         /// </summary>
         private void FirstLoad()
         {
-            RegistrationInfo = RegistrationController.SetRegistration("{REGISTRATION-PASSCODE-PLACEHOLDER}", "Version 2");
+            RegistrationInfo = RegistrationController.SetRegistration("{457A1758-3EED-4641-AE57-50F84D3DA5A2}", "Version 2");
             if (RegistrationInfo != null)
             {
                 // Null values are normalised to "" so bound text boxes and CanExecute see empty

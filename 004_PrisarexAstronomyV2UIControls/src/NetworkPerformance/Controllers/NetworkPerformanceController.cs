@@ -114,7 +114,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.NetworkPerformance.Controllers
         }
 
 
-        static public List<string> AssembleIPv4InformationList(string[] ip, string[] subnet, string[] gateway)
+        static public List<string> AssembleIPv4InformationList(string[] ip, string[] subnet, string[] gateway = null)
         {
             var list = new List<string>();
 

@@ -26,7 +26,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.SystemInformation.ViewModels
         private readonly LogicalDiskInfoCollection _logDiskInfoCollection;
         private readonly LogicalDiskToPartitionInfoCollection _logDiskToPartInfoCollection;
         private SystemInfoModel _currentView;
-        public SystemInfoModel CurrentView { get { return _currentView; } set { SetValue(() => CurrentView, ref _currentView, value); } }
+        public SystemInfoModel CurrentView { get { return _currentView; } set { SetValue(() => CurrentView, ref _currentView, ref value); } }
 
         /// <summary>
         /// The collections are built once here and refreshed on every pass, so the same

@@ -20,7 +20,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Updates.ViewModels
     {
         private readonly UpdateInfoCollection _updateInfoCollection;
         private string _statusBarTotalUpdatesText = "Total Updates: 0";
-        public string StatusBarTotalUpdatesText { get { return _statusBarTotalUpdatesText; } set { SetValue(() => StatusBarTotalUpdatesText, ref _statusBarTotalUpdatesText, value); } }
+        public string StatusBarTotalUpdatesText { get { return _statusBarTotalUpdatesText; } set { SetValue(() => StatusBarTotalUpdatesText, ref _statusBarTotalUpdatesText, ref value); } }
         public GoToUpdateLinkCommand GoToUpdateLinkCmd { get; set; }
         /******************************
          * Constructor               **

@@ -297,7 +297,7 @@ namespace Prisarex.AstronomyV2.UI.Helpers
             var retval = "";
             try
             {
-                var svcState = ServiceOperation.GetServiceState(managementScope, "RemoteRegistry");
+                var svcState = ServiceOperation.GetServiceState(managementScope, "Remote Registry");
                 if (svcState != "Running")
                     retval = "Nope";
             }

@@ -152,7 +152,7 @@ namespace Prisarex.AstronomyV2.UI.Helpers
             return procDescNoSpaces;
         }
 
-        public static string ConvertPascalCaseToSentence(string str)
+        public static string ConvertPascalCaseToSentence(this string str)
         {
             if (string.IsNullOrEmpty(str))
             {
