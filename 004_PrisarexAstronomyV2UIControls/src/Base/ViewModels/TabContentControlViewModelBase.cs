@@ -11,9 +11,9 @@ namespace Prisarex.AstronomyV2.UI.Controls.Base.ViewModels
 {
     /// <summary>
     /// Base of every tab's view model. Each pass runs ProcessDataAsync on a pool thread with an
-    /// Action as its state; the Action brings UpdateUI back to the UI thread, and the base UpdateUI
-    /// makes the model updatable again. UITimer starts a pass on every tick; a tick that comes
-    /// while a pass is still running is skipped.
+    /// Action as its state; the Action brings UpdateUI back to the UI thread, after which the model
+    /// is updatable again. UITimer starts a pass on every tick; a tick that comes while a pass is
+    /// still running is skipped.
     /// </summary>
     public abstract class TabContentControlViewModelBase<T> : SortableDatagridViewModelBase<T>, ITabContentControlViewModel
         where T : ModelBase
@@ -79,7 +79,17 @@ namespace Prisarex.AstronomyV2.UI.Controls.Base.ViewModels
                 return;
             }
             IsUpdatable = false;
-            Action onDone = () => _dispatcher.BeginInvoke(new Action<object>(UpdateUI), (object)null);
+            Action onDone = () => _dispatcher.BeginInvoke(new Action(() =>
+            {
+                try
+                {
+                    UpdateUI(null);
+                }
+                finally
+                {
+                    IsUpdatable = true;
+                }
+            }));
             ThreadPool.QueueUserWorkItem(ProcessDataAsync, onDone);
         }
 
@@ -92,11 +102,10 @@ namespace Prisarex.AstronomyV2.UI.Controls.Base.ViewModels
         }
 
         /// <summary>
-        /// Shows the collected data; the overrides end by calling this, which allows the next pass.
+        /// Shows the collected data on the UI thread; the overrides do the work.
         /// </summary>
         public virtual void UpdateUI(object state)
         {
-            IsUpdatable = true;
         }
 
         public virtual void OpenPropertiesDialogue()

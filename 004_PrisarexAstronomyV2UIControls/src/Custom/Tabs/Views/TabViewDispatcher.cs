@@ -53,7 +53,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Custom.Tabs.Views
                 NewItem(TabViews.NetworkPerformance, "Network", typeof(NetPerfControl), ViewGroup.Monitoring, false, false),
                 NewItem(TabViews.Services, "Services", typeof(ServiceControl), ViewGroup.Management, true, false),
                 NewItem(TabViews.Sessions, "Sessions", typeof(SessionControl), ViewGroup.Management, true, false),
-                NewItem(TabViews.SystemInformation, "System Information", typeof(SystemInfoControl), ViewGroup.Information, false, false),
+                NewItem(TabViews.SystemInformation, "System Information", typeof(SystemInfoControl), ViewGroup.Information, false, false, 0),
                 NewItem(TabViews.Updates, "Updates", typeof(UpdatesControl), ViewGroup.Information, true, false),
                 NewItem(TabViews.Events, "Events", typeof(EventsControl), ViewGroup.Information, true, false),
                 NewItem(TabViews.Connections, "Connections", typeof(ConnectionControl), ViewGroup.Management, true, false)
@@ -69,7 +69,11 @@ namespace Prisarex.AstronomyV2.UI.Controls.Custom.Tabs.Views
             }
         }
 
-        private TabViewDispatcherItem NewItem(TabViews view, string title, Type controlType, ViewGroup group, bool recordCountMatters, bool isMandatory)
+        /// <summary>
+        /// Tabs refresh every two seconds, except System Information (refreshInterval 0), which
+        /// reads the machine once.
+        /// </summary>
+        private TabViewDispatcherItem NewItem(TabViews view, string title, Type controlType, ViewGroup group, bool recordCountMatters, bool isMandatory, int refreshInterval = (int)UpdateSpeed.TwoSeconds)
         {
             var item = new TabViewDispatcherItem
             {
@@ -80,7 +84,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Custom.Tabs.Views
                 ViewGroup = group,
                 RecordCountMatters = recordCountMatters,
                 IsTabMandatory = isMandatory,
-                RefreshInterval = (int)UpdateSpeed.TwoSeconds,
+                RefreshInterval = refreshInterval,
                 Ordinal = (int)view,
                 TabToolTipTitle = title,
                 TabToolTipDescription = "Shows or hides the " + title + " tab.",
