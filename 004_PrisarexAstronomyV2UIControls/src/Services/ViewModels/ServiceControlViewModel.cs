@@ -9,7 +9,7 @@ using Prisarex.AstronomyV2.UI.Controls.Services.Commands;
 using Prisarex.AstronomyV2.UI.Controls.Services.Controllers;
 using Prisarex.AstronomyV2.UI.Controls.Services.Models;
 using Prisarex.AstronomyV2.UI.Extenders;
-using Prisarex.AstronomyV2.WMI.Enums;
+using Prisarex.Models.V2.Enums;
 using Prisarex.AstronomyV2.WMI.OperatingSystem;
 using Prisarex.AstronomyV2.WMI.Services;
 
@@ -362,7 +362,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Services.ViewModels
         /// </summary>
         public void GoToRelatedProcess()
         {
-            App.GlobalVars.TabViewDispatcher.CallMethod(Enums.TabViews.Processes, "GoToProcess", CurrentViewItem.PID);
+            App.GlobalVars.TabViewDispatcher.CallMethod(UI.Enums.TabViews.Processes, "GoToProcess", CurrentViewItem.PID);
         }
 
         /// <summary>
