@@ -9,7 +9,14 @@ namespace Prisarex.AstronomyV2.UI.Controls.Base.Commands
     /// </summary>
     public class CommandBase : ICommand
     {
-        public event EventHandler CanExecuteChanged;
+        /// <summary>
+        /// WPF asks CanExecute again whenever input may have changed it.
+        /// </summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
         public virtual bool CanExecute(object parameter)
         {
             return true;

@@ -9,6 +9,26 @@ namespace Prisarex.AstronomyV2.UI.Controls.Events.Controllers
     {
 
         /// <summary>
+        /// Win32_NTLogEvent EventType: 1 error, 2 warning, 3 information, 4 and 5 audit success and
+        /// failure.
+        /// </summary>
+        public static Enums.EventTypes GetEventType(int eventType)
+        {
+            switch (eventType)
+            {
+                case 1:
+                    return Enums.EventTypes.Error;
+                case 2:
+                    return Enums.EventTypes.Warn;
+                case 4:
+                case 5:
+                    return Enums.EventTypes.Audit;
+                default:
+                    return Enums.EventTypes.Info;
+            }
+        }
+
+        /// <summary>
         /// Types not listed fall back to the blank icon style. FindResource throws if a key is
         /// missing from the application resources, and "as Style" gives null if the resource is not
         /// a Style.

@@ -256,9 +256,9 @@ namespace Prisarex.AstronomyV2.UI.Controls.NetworkPerformance.ViewModels
                     if (curNetStatesList.Any())
                         curNetState = curNetStatesList[0];
 
-                    netPerfItem.Name = !string.IsNullOrEmpty(netPerfItem.Name) ? curNetAdapter.NetConnectionID : "{Unknown}";
+                    netPerfItem.Name = !string.IsNullOrEmpty(curNetAdapter.NetConnectionID) ? curNetAdapter.NetConnectionID : "{Unknown}";
                     netPerfItem.Description = curNetAdapter.Name;
-                    netPerfItem.MACAddress = !string.IsNullOrEmpty(netPerfItem.MACAddress) ? curNetAdapter.MacAddress : "{Unknown}";
+                    netPerfItem.MACAddress = !string.IsNullOrEmpty(curNetAdapter.MacAddress) ? curNetAdapter.MacAddress : "{Unknown}";
                     Tuple<string, Style> netConnectionStatusInfo = NetworkPerformanceController.GetNetConnectionStatusInfo(curNetAdapter.NetConnectionStatus);
                     netPerfItem.NetConnectionStatusStyle = netConnectionStatusInfo.Item2;
                     netPerfItem.NetConnectionStatusRaw = curNetAdapter.NetConnectionStatus;
