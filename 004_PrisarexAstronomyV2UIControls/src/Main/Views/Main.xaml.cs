@@ -52,6 +52,8 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.Views
             securePassword.PasswordChar       = '●';
             MouseLeftButtonDown               += _vm.MouseLeftButtonDownHandler;
             txtMaxBeforeDecimal.PreviewTextInput += _vm.FloatingPointPreviewTextInput;
+            // Closing the window ends an open connection (admin mapping, temp files).
+            Closed += (s, e) => _vm.MainWindowClosedCmd.Execute(null);
             // Last step, because it calls into _vm and may host the EULA window in MainContent,
             // both of which must already exist.
             CheckRegistration();

@@ -39,6 +39,8 @@ namespace Prisarex.AstronomyV2.UI.Controls.Processes.Views
             var img = new Image { Style = Application.Current.FindResource("menuItemInfoColumns") as Style };
             menuItemColumns.Icon = img;
             menu_processes.Items.Add(menuItemColumns);
+            // Marks the selected process's current priority as the submenu opens.
+            menu_priority.SubmenuOpened += (s, e) => _vm.MenuPriorityActiveCmd.Execute(null);
         }
 
         void SetEvents()
