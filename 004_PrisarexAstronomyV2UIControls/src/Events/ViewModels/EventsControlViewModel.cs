@@ -10,6 +10,7 @@ using Prisarex.AstronomyV2.UI.Controls.Base.ViewModels;
 using Prisarex.AstronomyV2.UI.Controls.Events.Controllers;
 using Prisarex.AstronomyV2.UI.Controls.Events.Models;
 using Prisarex.AstronomyV2.UI.Helpers;
+using Prisarex.AstronomyV2.WMI;
 using Prisarex.AstronomyV2.WMI.OperatingSystem;
 
 #endregion
@@ -126,7 +127,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Events.ViewModels
                 Type = eventType,
                 TypeStyle = EventController.GetEventTypeIcon(EventController.GetEventType(eventType)),
                 TypeTooltip = Convert.ToString(wmiObj["Type"]),
-                TimeGenerated = DateHelper.WmiStringToDate(timeGenerated, true),
+                TimeGenerated = GeneralOperation.WmiStringToDate(timeGenerated, true),
                 EventCode = Convert.ToInt32(wmiObj["EventCode"]),
                 SourceName = Convert.ToString(wmiObj["SourceName"]),
                 InsertionStrings = insertionStrings != null ? string.Join(", ", insertionStrings) : "",

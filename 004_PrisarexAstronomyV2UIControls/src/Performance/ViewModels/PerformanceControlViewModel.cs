@@ -9,7 +9,7 @@ using System.Diagnostics;
 using System.Management;
 
 using Prisarex.AstronomyV2.WMI;
-using Prisarex.AstronomyV2.WMI.Enums;
+using Prisarex.Models.V2.Enums;
 using Prisarex.AstronomyV2.WMI.Hardware;
 using Prisarex.AstronomyV2.WMI.OperatingSystem;
 using Prisarex.AstronomyV2.UI.Controls.Base.ViewModels;
@@ -404,7 +404,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Performance.ViewModels
                 // A commit limit of zero or less shows "(none)" and 0 percent, which avoids
                 // dividing by zero.
                 this._currentView.CommittedBytesFormatted = (committedLimit > 0) ? Helpers.StringHelper.ConvertToFriendlyRatioView(memUseData.CommittedBytes, committedLimit) : "(none)";
-                this._currentView.CommittedBytesUsed = Helpers.StringHelper.FormatUnitValue(memUseData.CommittedBytes, Prisarex.AstronomyV2.WMI.Enums.Units.InGb, 2, 1000000000000.0d, true);
+                this._currentView.CommittedBytesUsed = Helpers.StringHelper.FormatUnitValue(memUseData.CommittedBytes, Enums.Units.InGb, 2, 1000000000000.0d, true);
                 // Multiplying by 100 before dividing keeps precision. For example, 4,000,000,000
                 // committed bytes against a 16,000,000,000 limit gives 25.0.
                 this._currentView.CommittedBytesUsedPercent = (committedLimit > 0) ? ((double)(100L * memUseData.CommittedBytes) / (double)committedLimit) : 0;
@@ -418,7 +418,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Performance.ViewModels
                 var usedPhyMemBytes = totalPhyMemBytes - freePhyMemBytes;
 
                 this._currentView.PhysicalMemoryFormatted = Helpers.StringHelper.ConvertToFriendlyRatioView(usedPhyMemBytes, totalPhyMemBytes);
-                this._currentView.PhysicalMemoryUsed = Helpers.StringHelper.FormatUnitValue(usedPhyMemBytes, Prisarex.AstronomyV2.WMI.Enums.Units.InGb, 2, 1000000000000.0d, true);
+                this._currentView.PhysicalMemoryUsed = Helpers.StringHelper.FormatUnitValue(usedPhyMemBytes, Enums.Units.InGb, 2, 1000000000000.0d, true);
 
                 this._currentView.PhysicalMemoryUsedPercent = (double)(100L * usedPhyMemBytes) / (double)totalPhyMemBytes;
                 // This is used bytes over the commit limit. For example, 6 GB used against a 24 GB

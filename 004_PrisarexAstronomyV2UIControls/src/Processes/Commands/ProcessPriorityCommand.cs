@@ -1,7 +1,7 @@
 using System;
 using Prisarex.AstronomyV2.UI.Controls.Base.Commands;
 using Prisarex.AstronomyV2.UI.Controls.Processes.ViewModels;
-using Prisarex.AstronomyV2.WMI.Enums;
+using Prisarex.Models.V2.Enums;
 
 namespace Prisarex.AstronomyV2.UI.Controls.Processes.Commands
 {

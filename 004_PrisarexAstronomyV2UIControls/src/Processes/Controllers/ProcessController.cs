@@ -5,7 +5,7 @@ using Prisarex.AstronomyV2.UI.Controls.Custom.ThreadQueue.Models;
 using Prisarex.AstronomyV2.UI.Controls.Processes.Models;
 using Prisarex.AstronomyV2.UI.Helpers;
 using Prisarex.AstronomyV2.WMI;
-using Prisarex.AstronomyV2.WMI.Enums;
+using Prisarex.Models.V2.Enums;
 using Prisarex.AstronomyV2.WMI.OperatingSystem;
 using Prisarex.AstronomyV2.WMI.Processes;
 

@@ -17,7 +17,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Processes.ViewModels
     using Extensions.Models;
     using Helpers;
     using Models;
-    using WMI.Enums;
+    using Prisarex.Models.V2.Enums;
     using WMI.OperatingSystem;
     using WMI.Processes;
 

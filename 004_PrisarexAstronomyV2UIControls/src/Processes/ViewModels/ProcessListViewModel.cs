@@ -6,7 +6,7 @@ using System.Windows;
 
 using Prisarex.AstronomyV2.UI.Controls.Processes.Controllers;
 using Prisarex.AstronomyV2.UI.Controls.Processes.Models;
-using Prisarex.AstronomyV2.WMI.Enums;
+using Prisarex.Models.V2.Enums;
 using Prisarex.AstronomyV2.WMI.Processes;
 using Prisarex.Extensions.MVVM.Models;
 

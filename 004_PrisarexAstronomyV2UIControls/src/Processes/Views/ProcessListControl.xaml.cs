@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Prisarex.AstronomyV2.UI.Controls.Custom.Window;
 using Prisarex.AstronomyV2.UI.Controls.Processes.ViewModels;
-using Prisarex.AstronomyV2.WMI.Enums;
+using Prisarex.Models.V2.Enums;
 using Prisarex.AstronomyV2.WMI.Processes;
 using Button = System.Windows.Controls.Button;
 

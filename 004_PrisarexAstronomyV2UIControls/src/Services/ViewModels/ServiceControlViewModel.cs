@@ -9,7 +9,7 @@ using Prisarex.AstronomyV2.UI.Controls.Services.Commands;
 using Prisarex.AstronomyV2.UI.Controls.Services.Controllers;
 using Prisarex.AstronomyV2.UI.Controls.Services.Models;
 using Prisarex.AstronomyV2.UI.Extenders;
-using Prisarex.AstronomyV2.WMI.Enums;
+using Prisarex.Models.V2.Enums;
 using Prisarex.AstronomyV2.WMI.OperatingSystem;
 using Prisarex.AstronomyV2.WMI.Services;
 
