@@ -29,12 +29,10 @@ namespace Prisarex.AstronomyV2.UI.Controls.Connections.ViewModels
             set { SetValue("ZoomFactor", ref _zoomFactor, ref value, null); }
         }
 
-        public ConnectionModel Connection { get; private set; }
         public ZoomCommand ZoomCmd { get; set; }
 
         public ConnectionPropertiesViewModel(ConnectionModel currentItem, Style stateImage) : base(currentItem)
         {
-            Connection = currentItem;
             StateImage = stateImage;
             ZoomCmd = new ZoomCommand(this);
             WindowIcon = new Uri("/Assets/images/get_info_16.png", UriKind.Relative);

@@ -15,12 +15,10 @@ namespace Prisarex.AstronomyV2.UI.Controls.Events.ViewModels
     /// </summary>
     public class EventPropertiesViewModel : PropertiesViewModel<EventsModel>
     {
-        public EventsModel Event { get; private set; }
         public SupportLinkCommand SupportLinkCmd { get; set; }
 
         public EventPropertiesViewModel(EventsModel currentItem) : base(currentItem)
         {
-            Event = currentItem;
             SupportLinkCmd = new SupportLinkCommand(this);
             WindowIcon = EventController.GetEventTypeUri(EventController.GetEventType(currentItem.Type));
             WindowTitle = string.Format("Event {0} from {1}", currentItem.EventCode, currentItem.SourceName);
@@ -31,7 +29,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Events.ViewModels
         /// </summary>
         public void OpenSupportLink(Enums.EventSupportLink type)
         {
-            EventController.GetSupportLink(type, Event);
+            EventController.GetSupportLink(type, CurrentItem);
         }
     }
 }
