@@ -18,6 +18,12 @@ namespace Prisarex.AstronomyV2.UI.Helpers
             childWindow.WindowStartupLocation = WindowStartupLocation.Center;
 
             parent.Children.Add(childWindow);
+            // Over the whole of a parent grid (the main window's has a ribbon row and a body row).
+            if (parent is Grid grid)
+            {
+                Grid.SetRowSpan(childWindow, System.Math.Max(1, grid.RowDefinitions.Count));
+                Grid.SetColumnSpan(childWindow, System.Math.Max(1, grid.ColumnDefinitions.Count));
+            }
             Panel.SetZIndex(childWindow, 1);
         }
     }
