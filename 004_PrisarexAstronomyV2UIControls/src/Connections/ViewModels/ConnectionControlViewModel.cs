@@ -163,9 +163,14 @@ namespace Prisarex.AstronomyV2.UI.Controls.Connections.ViewModels
             return null;
         }
 
+        /// <summary>
+        /// The Processes tab's name for the PID; "" until that tab has it, so the next pass asks
+        /// again.
+        /// </summary>
         private static string GetProcessName(int pid)
         {
-            return App.GlobalVars.TabViewDispatcher.CallMethod(Enums.TabViews.Processes, "GetProcessName", new object[] { pid }) as string;
+            var dispatcher = App.GlobalVars.TabViewDispatcher;
+            return dispatcher == null ? "" : dispatcher.CallMethod(Enums.TabViews.Processes, "GetProcessName", new object[] { pid }) as string;
         }
 
         /// <summary>

@@ -346,6 +346,9 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
                             // A new session id is issued for every successful connection, before
                             // the tabs are built.
                             App.GlobalVars.SessionGuid = Guid.NewGuid();
+                            // Handed on before the tabs load: their first passes ask the Processes
+                            // tab for process names through it.
+                            App.GlobalVars.TabViewDispatcher = _dispatcher;
                             LoadTabViewDispatcher(finalActions);
                         }
                         else

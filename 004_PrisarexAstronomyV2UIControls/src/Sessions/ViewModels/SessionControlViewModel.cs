@@ -122,7 +122,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Sessions.ViewModels
                                     ? MSPerformanceAlgorithms.CalculatePerf100NsecTimer(current.PercentProcessorTime, current.TimestampSys100Ns,
                                         previous.PercentProcessorTime, previous.TimestampSys100Ns, Math.Max(1, App.GlobalVars.LogicalProcessorCount))
                                     : 0;
-                                row.WorkingSet = StringHelper.FormatUnitValue(current.WorkingSet / 1024.0, App.GlobalVars.MemUnits, App.GlobalVars.FloatingPoint, App.GlobalVars.MaxBeforeDecimal, true);
+                                row.WorkingSet = StringHelper.FormatUnitValue(current.WorkingSet, App.GlobalVars.MemUnits, App.GlobalVars.FloatingPoint, App.GlobalVars.MaxBeforeDecimal, true);
                                 row.HandleCount = current.HandleCount;
                                 row.ThreadCount = current.ThreadCount;
                             }
