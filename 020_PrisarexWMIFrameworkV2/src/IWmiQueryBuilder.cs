@@ -32,10 +32,10 @@ public interface IWmiQueryBuilder<T>
 	/// </summary>
 	/// <typeparam name="TProperty">Model property to map.</typeparam>
 	/// <param name="mapPropertyExpression">Expression mapping.</param>
-	/// <param name="wmiProperty">Literal string of the WMI propert.</param>
+	/// <param name="wmiProperty">Literal string of the WMI propert; when omitted, the model property name.</param>
 	IWmiQueryBuilder<T> AddProperty<TProperty>(
 		Expression<Func<T, TProperty>> mapPropertyExpression,
-		string wmiProperty);
+		string wmiProperty = null);
 
 	/// <summary>
 	/// Add a valid clause directly based on the WMI appropriate writing.

@@ -58,6 +58,16 @@ public abstract class WmiPullModelBase<TData, TDataModel>(
 	}
 
 	/// <summary>
+	/// Sets the searcher's query as <see cref="Update(int)"/> does; with <see cref="UpdateType.Pull"/>
+	/// the results are then read at once through <see cref="Refresh"/>.
+	/// </summary>
+	public void Update(UpdateType updateType)
+	{
+		Update();
+		if (updateType == UpdateType.Pull) Refresh();
+	}
+
+	/// <summary>
 	/// Pulls search results when results where not enumerated in the constructor.
 	/// This method repopulates results.
 	/// </summary>

@@ -64,16 +64,16 @@ public class WmiQueryBuilder<T> : IWmiQueryBuilder<T>
 	/// </summary>
 	/// <typeparam name="TProperty">Model property to map.</typeparam>
 	/// <param name="mapPropertyExpression">Expression mapping.</param>
-	/// <param name="wmiProperty">Literal string of the WMI propert.</param>
+	/// <param name="wmiProperty">Literal string of the WMI propert; when omitted, the model property name.</param>
 	public IWmiQueryBuilder<T> AddProperty<TProperty>(
 		Expression<Func<T, TProperty>> mapPropertyExpression,
-		string wmiProperty)
+		string wmiProperty = null)
 	{
 		var prop = ModelExtensions.GetPropertyName(mapPropertyExpression);
 
 		Properties.Add(new WmiQueryItem(
 			prop,
-			wmiProperty));
+			wmiProperty ?? prop));
 
 		return this;
 	}

@@ -6,5 +6,7 @@ namespace Prisarex.Models.V2.Enums;
 public enum ProcessGrouping
 {
   Single,
-  WithChildren
+  WithChildren,
+  // 021's name for WithChildren.
+  GroupAndSubs = WithChildren
 }

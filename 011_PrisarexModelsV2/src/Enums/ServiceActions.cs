@@ -8,5 +8,10 @@ public enum ServiceActions
   Start,
   Stop,
   Pause,
-  Resume
+  Resume,
+  // 021's names, the Win32_Service methods they invoke.
+  StartService = Start,
+  StopService = Stop,
+  PauseService = Pause,
+  ResumeService = Resume
 }

@@ -7,5 +7,7 @@ public enum ServiceGrouping
 {
   All,
   Dependent,
-  Antecedent
+  Antecedent,
+  // 021's name for All.
+  None = All
 }

@@ -70,7 +70,7 @@ public sealed class ProcessDataInfoPushProvider :
         CreateWatcher(nextResult);
 
         // Config is applied last, once the watcher exists.
-        Update(config);
+        Update(config, interval / 1000);
     }
 
     #endregion

@@ -84,7 +84,7 @@ public sealed class ProcessDataPerfInfoPushProvider :
         CreateWatcher(nextResult);
 
         // Config is applied once the watcher has been created.
-        Update(config);
+        Update(config, interval / 1000);
     }
 
     #endregion

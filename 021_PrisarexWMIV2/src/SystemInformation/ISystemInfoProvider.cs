@@ -1,0 +1,11 @@
+using Prisarex.Models.V2.SystemInformation;
+using Prisarex.WMI.Framework.V2;
+
+namespace Prisarex.WMI.V2.SystemInformation;
+
+/// <summary>
+/// Interface for <see cref="SystemInfoProvider"/>
+/// </summary>
+public interface ISystemInfoProvider : IWmiPullModelBase<ISystemInfo>
+{
+}
