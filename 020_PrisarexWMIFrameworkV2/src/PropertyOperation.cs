@@ -76,7 +76,10 @@ public static class PropertyOperation
             {
                 // Without TryParse, as for string, ChangeType converts the value; a null WMI value
                 // throws for value types and is swallowed below.
-                prop.SetValue(model, Convert.ChangeType(wmiPropertyValue, propType));
+                // An enum takes the numeric WMI value (ChangeType cannot convert to an enum).
+                prop.SetValue(model, propType.IsEnum
+                    ? Enum.ToObject(propType, wmiPropertyValue)
+                    : Convert.ChangeType(wmiPropertyValue, propType));
             }
         }
         catch

@@ -294,8 +294,8 @@ public static class HardwareOperation
                     new WmiQueryItem("Architecture", "AddressWidth"),
                     new WmiQueryItem("SocketDesignation", "SocketDesignation"),
                     new WmiQueryItem("Name", "Name"),
-                    new WmiQueryItem("ProcessorID", "ProcessorID"),
-                    new WmiQueryItem("UniqueID", "UniqueID")
+                    new WmiQueryItem("ProcessorId", "ProcessorID"),
+                    new WmiQueryItem("UniqueId", "UniqueID")
                 ];
 
                 foreach (IWmiQueryItem item in query)
