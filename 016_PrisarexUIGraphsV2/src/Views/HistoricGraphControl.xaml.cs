@@ -269,7 +269,7 @@ namespace Prisarex.UI.Graphs.V2.Views
             // The grid starts Hidden so the graph stays behind the rendering message until
             // ShowGraph. Hidden, unlike Collapsed, keeps its space in layout.
             _grid = new Grid {Margin = new Thickness(GraphGridMargin), Visibility = Visibility.Hidden};
-            _grid.Children.Add(_graph);
+            _grid.Children.Add((UIElement)_graph);
 
             GraphContainer.Children.Add(_grid);
 

@@ -1,4 +1,4 @@
-namespace Prisarex.UI.Graphs.Views
+namespace Prisarex.UI.Graphs.V2.Views
 {
     using System.Collections.Generic;
     using System.Linq;
