@@ -37,6 +37,14 @@ public abstract class WmiModelBase<TData, TDataModel> : IWmiModelBase<TData> whe
 	{
 		var tDataModel = new TDataModel();
 
+		// Without a query builder (a model that sets its own query, such as ASSOCIATORS OF), each
+		// property the object carries maps onto the model property of the same name.
+		if (QueryBuilder is null)
+		{
+			foreach (PropertyData p in obj.Properties) PropertyOperation.ProcessWmiProperty(tDataModel, p.Value, p.Name);
+			return tDataModel;
+		}
+
 		// Only active properties are read, so inactive ones keep the model's default values.
 		IWmiQueryItem[] properties =
 		[

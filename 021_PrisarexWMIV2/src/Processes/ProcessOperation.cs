@@ -210,13 +210,12 @@ public static class ProcessOperation
             inParams["CommandLine"] = newWindow ? "cmd /c \"start " + exePath + "\"" : exePath;
             ManagementBaseObject? outParams = processClass.InvokeMethod("Create", inParams, null);
 
-            // These cases test the returned ProcessId, not ReturnValue, so a real pid such as 8
-            // would be reported as a failure.
+            // The cases are Create's return codes (ReturnValue); 0 is success.
             if (outParams != null)
-                switch (Convert.ToInt32(outParams["ProcessId"]))
+                switch (Convert.ToInt32(outParams["ReturnValue"]))
                 {
                     case 0:
-                        procResult = "The file or path was not found.";
+                        procResult = "ok";
                         break;
 
                     case 2:

@@ -30,7 +30,7 @@ namespace Prisarex.WMI.V2.SystemInformation
             {
                 var mo = (ManagementObject)o;
                 var licenseStatus = Convert.ToInt32(mo.GetPropertyValue("LicenseStatus"));
-                var gracePeriodRemaining = Convert.ToInt32(mo.GetPropertyValue("GracePeriodRemaining"));
+                var gracePeriodRemaining = Convert.ToInt64(mo.GetPropertyValue("GracePeriodRemaining"));
                 // Minutes are turned into whole days by integer division, so 2880 gives 2 and 1439
                 // gives 0.
                 var gracePeriodRemainingDays = (gracePeriodRemaining / 1440);
