@@ -35,8 +35,10 @@ public class PushProviderTests
         push.ItemsDeleted += (s, e) => events.Add("deleted " + s.IDProcess);
         string Next() => events.TryTake(out var e, 5000) ? e : "nothing";
 
-        var explorer = cim.Add("Win32_PerfRawData_PerfProc_Process", new { Name = "explorer", IDProcess = 3120u, WorkingSet = 180_224_000ul });
-        var notepad = cim.Add("Win32_PerfRawData_PerfProc_Process", new { Name = "notepad", IDProcess = 4412u, WorkingSet = 14_336_000ul });
+        // The timestamps are always read: the config names them Timestamp_Sys100NS, the model TimestampSys100Ns.
+        const ulong ts = 133_500_000_000_000_000;
+        var explorer = cim.Add("Win32_PerfRawData_PerfProc_Process", new { Name = "explorer", IDProcess = 3120u, WorkingSet = 180_224_000ul, Timestamp_Sys100NS = ts, Timestamp_Object = ts });
+        var notepad = cim.Add("Win32_PerfRawData_PerfProc_Process", new { Name = "notepad", IDProcess = 4412u, WorkingSet = 14_336_000ul, Timestamp_Sys100NS = ts, Timestamp_Object = ts });
         Assert.Equal("added notepad 14336000", Next());
         cim.Remove(explorer);
         notepad["WorkingSet"] = 15_000_000ul;
