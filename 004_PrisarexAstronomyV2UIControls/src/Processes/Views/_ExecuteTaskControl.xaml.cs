@@ -38,6 +38,9 @@ namespace Prisarex.AstronomyV2.UI.Controls.Processes.Views
 
             // Search forward for tasks
             cboTasks.PreviewKeyUp += TasksPreviewKeyUp;
+
+            // OK runs the command as Return does
+            btnOkay.Click += delegate { _vm.ExecuteProcess(); };
         }
 
         // Set the task (process) values
