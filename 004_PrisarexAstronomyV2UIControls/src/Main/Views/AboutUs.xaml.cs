@@ -62,5 +62,11 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.Views
         {
             ChildWindowHelper.OpenChildWindow(new EULAWindow(null, null, false), _parent.MainContent);
         }
+
+        // Closing runs onClosing, which refreshes the main window's title after a registration.
+        private void CloseClick(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
     }
 }
