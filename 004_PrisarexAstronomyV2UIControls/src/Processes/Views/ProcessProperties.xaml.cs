@@ -73,6 +73,8 @@ namespace Prisarex.AstronomyV2.UI.Controls.Processes.Views
             Activated += (param0, param1) => Focus();
             // A close requested by the view model closes this window.
             _vm.WindowClosed += (s, e) => Close();
+            // Closing the window stops the refresh of both tabs, which nothing else stops.
+            Closed += (s, e) => { _singleProcCtrl.ViewModel.Stop(); _threadControl.ViewModel.Stop(); };
         }
     }
 }
