@@ -89,7 +89,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.Controllers
                     }
                     DateTime dt;
                     // Text that cannot be parsed leaves FirstAccessDate as DateTime.MinValue.
-                    DateTime.TryParse(registeredMachineKey, out dt);
+                    DateTime.TryParse(registeredMachineKey, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt);
                     reg.FirstAccessDate = dt;
                     reg.MachineKey = machineKey;
                 };
