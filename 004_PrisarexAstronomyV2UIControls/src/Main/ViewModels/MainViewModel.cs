@@ -308,7 +308,9 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
                 var isLocalMachine = NetworkHelper.IsLocalMachine(machineName);
                 // A local target is connected by its own machine name. The IsLocalMachine flag
                 // makes the PING and RemoteRegistry tests pass without a network check, and makes
-                // the link-check timer skip pinging.
+                // the link-check timer skip pinging. It is set anew on every request, so a remote
+                // target after a local one is tested again.
+                App.GlobalVars.IsLocalMachine = isLocalMachine;
                 if (isLocalMachine)
                 {
                     App.GlobalVars.IsLocalMachine = true;
