@@ -639,6 +639,8 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
             // Both buttons are disabled first, so nothing can be clicked while the context is torn
             // down.
             SetConnectionButtonState(Enums.ConnectionState.Disabled);
+            // The link check ends with the connection; the next connection starts it again.
+            _globalCheckTimer.Stop();
             // After this, a later Connect proceeds only through a scope newly set by the WMI test.
             _ms = null;
             _dispatcher.Reset();
