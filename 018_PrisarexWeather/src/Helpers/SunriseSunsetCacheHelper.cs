@@ -76,7 +76,7 @@ public static class SunriseSunsetCacheHelper
     /// The rebuilt model gets null for its constructor argument, unlike one built from a live
     /// response.
     /// </summary>
-    private static SunMoonPoint MapToModel(SunMoonPointDto dto) => new(null)
+    internal static SunMoonPoint MapToModel(SunMoonPointDto dto) => new(null)
     {
         Sunrise = dto.Sunrise,
         Sunset = dto.Sunset,
@@ -88,7 +88,7 @@ public static class SunriseSunsetCacheHelper
         GoldenHour = dto.GoldenHour,
     };
 
-    private static SunMoonPointDto MapToDto(SunMoonPoint model) => new()
+    internal static SunMoonPointDto MapToDto(SunMoonPoint model) => new()
     {
         Sunrise = model.Sunrise,
         Sunset = model.Sunset,
