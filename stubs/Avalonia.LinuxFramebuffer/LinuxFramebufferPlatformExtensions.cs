@@ -1,4 +1,5 @@
 // Stand-in for Avalonia.LinuxFramebuffer's StartLinuxDrm: no DRM device is opened; the single view is shown full screen in a window of the running window system.
+using System.Reflection;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Threading;
@@ -13,7 +14,8 @@ public static class LinuxFramebufferPlatformExtensions
     /// </summary>
     public static int StartLinuxDrm(this AppBuilder builder, string[] args, string? card = null, double scaling = 1)
     {
-        var lifetime = new SingleViewLifetime();
+        // Avalonia keeps its lifetime interfaces closed to user classes; a proxy implements this one.
+        var lifetime = DispatchProxy.Create<ISingleViewApplicationLifetime, SingleViewLifetime>();
         builder.SetupWithLifetime(lifetime);
 
         using var cts = new CancellationTokenSource();
@@ -30,8 +32,18 @@ public static class LinuxFramebufferPlatformExtensions
         return 0;
     }
 
-    private sealed class SingleViewLifetime : ISingleViewApplicationLifetime
+    /// <summary>
+    /// Holds the one member the lifetime has: MainView.
+    /// </summary>
+    public class SingleViewLifetime : DispatchProxy
     {
-        public Control? MainView { get; set; }
+        private object? _mainView;
+
+        protected override object? Invoke(MethodInfo? targetMethod, object?[]? args)
+        {
+            if (targetMethod?.Name == "set_MainView")
+                _mainView = args![0];
+            return targetMethod?.Name == "get_MainView" ? _mainView : null;
+        }
     }
 }

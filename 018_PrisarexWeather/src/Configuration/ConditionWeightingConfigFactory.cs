@@ -20,7 +20,7 @@ public static class ConditionWeightingConfigFactory
     {
         // Strict drops observations after 20 minutes or 25 km; at 0.06 per minute a 10-minute-old
         // reading loses 0.6 of its age weight, if the decay is applied linearly.
-        logger?.WeightingConfigurationLoaded("Strict Configuration");
+        logger?.WeightingConfigurationLoaded(4901, "Strict Configuration");
         return new ConditionWeightingConfig
         {
             ObservationWeight = 1.0,
@@ -44,7 +44,7 @@ public static class ConditionWeightingConfigFactory
     {
         // Balanced allows 60 minutes and 50 km with slower decay; a 25 km station loses 0.04 × 25
         // = 1.0 at the cutoff's midpoint, if the decay is linear.
-        logger?.WeightingConfigurationLoaded("Balanced Configuration");
+        logger?.WeightingConfigurationLoaded(4902, "Balanced Configuration");
         return new ConditionWeightingConfig
         {
             ObservationWeight = 1.0,
@@ -66,7 +66,7 @@ public static class ConditionWeightingConfigFactory
         ILogger? logger = null
     )
     {
-        logger?.WeightingConfigurationLoaded("Conservative Configuration");
+        logger?.WeightingConfigurationLoaded(4903, "Conservative Configuration");
         return new ConditionWeightingConfig
         {
             ObservationWeight = 1.0, // Full observation weight (data quality filter)
@@ -90,7 +90,7 @@ public static class ConditionWeightingConfigFactory
     {
         // Observation and short-term forecast weights are equal here at 0.8, so neither source
         // starts out ahead.
-        logger?.WeightingConfigurationLoaded("Progressive Configuration");
+        logger?.WeightingConfigurationLoaded(4904, "Progressive Configuration");
         return new ConditionWeightingConfig
         {
             ObservationWeight = 0.8, // Lower base weight allows forecasts to maintain influence
@@ -114,7 +114,7 @@ public static class ConditionWeightingConfigFactory
     {
         // The distance decay of 0.12 per km is the steepest of all presets, even though the cutoff
         // is 40 km.
-        logger?.WeightingConfigurationLoaded("Forecast-Heavy Configuration");
+        logger?.WeightingConfigurationLoaded(4905, "Forecast-Heavy Configuration");
         return new ConditionWeightingConfig
         {
             ObservationWeight = 0.6, // Allows progressive integration
@@ -138,7 +138,7 @@ public static class ConditionWeightingConfigFactory
     {
         // Lenient keeps the longest limits, 120 minutes and 100 km, with the slowest decay; it is
         // also the fallback for unknown distance.
-        logger?.WeightingConfigurationLoaded("Lenient Configuration");
+        logger?.WeightingConfigurationLoaded(4906, "Lenient Configuration");
         return new ConditionWeightingConfig
         {
             ObservationWeight = 1.0,
@@ -164,7 +164,7 @@ public static class ConditionWeightingConfigFactory
     {
         // The label mirrors the switch below and must be kept in step with it; null or above 100
         // km reads "Lenient", the same result the switch gives.
-        logger?.WeightingConfigurationLoaded($"Configuration: {(observationDistanceKm == null || observationDistanceKm > 100 ? "Lenient" :
+        logger?.WeightingConfigurationLoaded(4907, $"Configuration: {(observationDistanceKm == null || observationDistanceKm > 100 ? "Lenient" :
             observationDistanceKm <= 5 ? "Strict" :
             observationDistanceKm <= 12 ? "Balanced" :
             observationDistanceKm <= 25 ? "Progressive" :

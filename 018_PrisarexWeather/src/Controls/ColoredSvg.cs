@@ -8,7 +8,7 @@ namespace Prisarex.Weather.Controls;
 /// An SVG image recoloured with one brush colour: the shapes' fill (all of it with FillEntireSvg,
 /// else the paths only) takes Fill's colour.
 /// </summary>
-public class ColoredSvg : Svg
+public class ColoredSvg : Avalonia.Svg.Skia.Svg
 {
     public static readonly StyledProperty<IBrush?> FillProperty =
         AvaloniaProperty.Register<ColoredSvg, IBrush?>(nameof(Fill));
@@ -32,7 +32,7 @@ public class ColoredSvg : Svg
         set => SetValue(FillEntireSvgProperty, value);
     }
 
-    protected override Type StyleKeyOverride => typeof(Svg);
+    protected override Type StyleKeyOverride => typeof(Avalonia.Svg.Skia.Svg);
 
     protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
     {
@@ -42,11 +42,11 @@ public class ColoredSvg : Svg
 
         if (Fill is not ISolidColorBrush brush)
         {
-            Css = null;
+            SetCss(this, null);
             return;
         }
 
         var color = $"#{brush.Color.R:X2}{brush.Color.G:X2}{brush.Color.B:X2}";
-        Css = FillEntireSvg ? $"* {{ fill: {color}; }}" : $"path {{ fill: {color}; }}";
+        SetCss(this, FillEntireSvg ? $"* {{ fill: {color}; }}" : $"path {{ fill: {color}; }}");
     }
 }

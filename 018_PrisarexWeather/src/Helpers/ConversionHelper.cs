@@ -71,7 +71,7 @@ public static class ConversionHelper
     /// <summary>
     /// Wind speed from km/h into the chosen unit; null stays null.
     /// </summary>
-    public static double? ConvertWindSpeed(double? kilometersPerHour, WindSpeedUnits unit) => unit switch
+    public static double? ConvertWindSpeed(double? kilometersPerHour, WindSpeedUnits? unit) => unit switch
     {
         WindSpeedUnits.MilePerHour => kilometersPerHour / 1.609344,
         WindSpeedUnits.MPerSec => kilometersPerHour / 3.6,

@@ -1,4 +1,5 @@
 using Prisarex.Weather.Models.Implementation;
+using Prisarex.Weather.Models.Implementation.WeatherForecast;
 using Prisarex.Weather.Services.Localization;
 
 namespace Prisarex.Weather.Helpers;
@@ -12,7 +13,7 @@ public static class ForecastHelper
     /// Estimates a soil wetness rating from the weighted soil moisture readings
     /// at the 9-27 cm and 27-81 cm depths.
     /// </summary>
-    public static string GetSMSI(WeatherForecast.HourlyForecastPoint? currentHour)
+    public static string GetSMSI(HourlyForecastPoint? currentHour)
     {
         // Both depths are required; if either is missing the result is the literal "Unknown",
         // which is not localised.

@@ -7,7 +7,7 @@ namespace Prisarex.Weather.Helpers;
 /// </summary>
 public static class LoggerHelper
 {
-    public static readonly EventId CacheLoadFail = new(4401, nameof(CacheLoadFail));
+    public static readonly EventId CacheLoadFail = new(4801, nameof(CacheLoadFail));
 
-    public static readonly EventId CacheSaveFail = new(4402, nameof(CacheSaveFail));
+    public static readonly EventId CacheSaveFail = new(4802, nameof(CacheSaveFail));
 }

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Text.Json;
-using Prisarex.Weather.Models;
+using Prisarex.Weather.Models.Implementation.SunMoon;
 using Prisarex.Weather.Models.DTO;
 
 namespace Prisarex.Weather.Helpers;

@@ -115,12 +115,12 @@ public class WeatherBackgroundService : BackgroundService
         {
             try
             {
-                _logger.LocationChanged(o?.Latitude, o?.Longitude);
+                _logger.LocationChanged(4000, _preferences.CurrentLocation?.Latitude, _preferences.CurrentLocation?.Longitude);
                 await TriggerRefreshAsync().ConfigureAwait(false);
             }
             catch (Exception ex)
             {
-                _logger.LocationChangeFailed(ex);
+                _logger.LocationChangeFailed(4001, ex);
             }
         });
 
@@ -129,12 +129,12 @@ public class WeatherBackgroundService : BackgroundService
         {
             try
             {
-                _logger.RefreshIntervalChanged();
+                _logger.RefreshIntervalChanged(4002);
                 await RestartLoopAsync().ConfigureAwait(false);
             }
             catch (Exception ex)
             {
-                _logger.IntervalChangeFailed(ex);
+                _logger.IntervalChangeFailed(4003, ex);
             }
         });
     }
@@ -163,7 +163,7 @@ public class WeatherBackgroundService : BackgroundService
                     // Apply backoff delay if there were recent errors
                     if (_consecutiveErrors > 0)
                     {
-                        _logger.Backoff(_backoffSeconds, _consecutiveErrors);
+                        _logger.Backoff(4004, _backoffSeconds, _consecutiveErrors);
                         // The backoff delay is added on top of the timer interval, so after errors
                         // the effective gap is the interval plus up to 120 seconds.
                         await Task.Delay(TimeSpan.FromSeconds(_backoffSeconds), linked.Token).ConfigureAwait(false);
@@ -176,17 +176,17 @@ public class WeatherBackgroundService : BackgroundService
             {
                 // The internal timer was cancelled (for a restart), but not from the main service shutdown.
                 // The while loop will continue and create a new CTS/timer with the updated interval.
-                _logger.LoopRestarting();
+                _logger.LoopRestarting(4005);
             }
             catch (OperationCanceledException)
             {
                 // Shutdown requested - exit the loop
-                _logger.LoopStopped();
+                _logger.LoopStopped(4006);
                 break;
             }
             catch (Exception ex)
             {
-                _logger.CriticalLoopError(ex);
+                _logger.CriticalLoopError(4007, ex);
                 _consecutiveErrors++;
                 UpdateBackoff();
                 // Uses stoppingToken rather than the linked token, so a restart request does not
@@ -204,7 +204,7 @@ public class WeatherBackgroundService : BackgroundService
         // Prevent concurrent fetches
         if (!await _updateLock.WaitAsync(0).ConfigureAwait(false))
         {
-            _logger.FetchInProgress();
+            _logger.FetchInProgress(4008);
             return;
         }
 
@@ -217,7 +217,7 @@ public class WeatherBackgroundService : BackgroundService
         {
             if (_preferences.CurrentLocation == null)
             {
-                _logger.NoLocation();
+                _logger.NoLocation(4009);
                 return;
             }
 
@@ -324,7 +324,7 @@ public class WeatherBackgroundService : BackgroundService
 
                 var duration = DateTime.UtcNow - startTime;
                 // Logs the attempt number as errors+1, e.g. success after two failures reports 3.
-                _logger.FetchCompleted(duration.TotalMilliseconds, _consecutiveErrors + 1);
+                _logger.FetchCompleted(4010, duration.TotalMilliseconds, _consecutiveErrors + 1);
 
                 // Reset error tracking on success
                 _consecutiveErrors = 0;
@@ -333,25 +333,25 @@ public class WeatherBackgroundService : BackgroundService
         }
         catch (OperationCanceledException ex) when (ex.CancellationToken.IsCancellationRequested)
         {
-            _logger.Timeout(ex, FetchTimeoutSeconds);
+            _logger.Timeout(4011, ex, FetchTimeoutSeconds);
             _consecutiveErrors++;
             UpdateBackoff();
         }
         catch (TimeoutException ex)
         {
-            _logger.Timeout(ex, FetchTimeoutSeconds);
+            _logger.Timeout(4012, ex, FetchTimeoutSeconds);
             _consecutiveErrors++;
             UpdateBackoff();
         }
         catch (HttpRequestException ex)
         {
-            _logger.NetworkError(ex);
+            _logger.NetworkError(4013, ex);
             _consecutiveErrors++;
             UpdateBackoff();
         }
         catch (Exception ex)
         {
-            _logger.UnexpectedError(ex);
+            _logger.UnexpectedError(4014, ex);
             _consecutiveErrors++;
             UpdateBackoff();
         }
@@ -423,7 +423,7 @@ public class WeatherBackgroundService : BackgroundService
         var weightingConfig = ConditionWeightingConfigFactory.CreateForDistance(
             observation.DistanceKm,
             _logger);
-        var resolver = new CurrentConditionResolver(weightingConfig: weightingConfig);
+        var resolver = new CurrentConditionResolver(config: weightingConfig);
         CurrentCondition condition = resolver.Resolve(observation, minuteForecast, hourlyForecast, nowOffset);
         return condition;
     }
@@ -447,11 +447,11 @@ public class WeatherBackgroundService : BackgroundService
         // Delegate to helper for cache-aware building
         if (cachedSunriseSunset == null)
         {
-            _logger.SunriseSunsetCacheStale();
+            _logger.SunriseSunsetCacheStale(4015);
             return new ValueTask<SunMoonPoint>(SunriseSunsetHelper.BuildSunMoonPointAsync(latitude, longitude, _logger, token));
         }
 
-        _logger.SunriseSunsetCacheHit();
+        _logger.SunriseSunsetCacheHit(4016);
         return new ValueTask<SunMoonPoint>(cachedSunriseSunset!);
     }
     private async Task RunAlertsLoopAsync(CancellationToken stoppingToken)
@@ -628,7 +628,7 @@ public class WeatherBackgroundService : BackgroundService
         // Doubles per consecutive error from 30s and caps at 120s: 1 error gives 30, 2 gives 60, 3
         // gives 120, and 4 or more stay at 120.
         _backoffSeconds = Math.Min(BaseBackoffSeconds * Math.Pow(2, _consecutiveErrors - 1), MaxBackoffSeconds);
-        _logger.Backoff(_backoffSeconds, _consecutiveErrors);
+        _logger.Backoff(4017, _backoffSeconds, _consecutiveErrors);
     }
 
     /// <summary>

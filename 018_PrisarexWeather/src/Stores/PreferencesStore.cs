@@ -582,7 +582,7 @@ public class PreferencesStore : ModelBase, IDisposable
         LocalizationService.Instance.ChangeLanguage(
             culture,
             countryCode,
-            onRtlChanged: Prisarex.Weather.Helpers.ApplicationHelper.ApplyCultureVisuals
+            onChange: Prisarex.Weather.Helpers.ApplicationHelper.ApplyCultureVisuals
         );
     }
 

@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LiveChartsCore.Defaults;
+using LiveChartsCore.Kernel;
+using LiveChartsCore.SkiaSharpView;
+using LiveChartsCore.SkiaSharpView.Painting;
 using Microsoft.Extensions.Logging;
+using SkiaSharp;
 using Prisarex.Extensions.MVVM.V2.Extensions;
 using Prisarex.Weather.Helpers;
 using Prisarex.Weather.Models.Implementation.Precipitation;
@@ -273,6 +277,8 @@ public class HumidityViewModel : ForecastGraphViewModelBase
         long offset = TimeSpan.FromMinutes(30).Ticks;
 
         SetSections(HourlySections, pointToHighlight, currentHour, HourlyMaxLimit, offset);
+        HourlySeries = [BuildLine(HourlyValues, "Humidity:", "#3F75FF", 0.5, HourlyToolTipLabelFormatter)];
+        HourlyYAxes = BuildYAxes(HourlyMaxLimit, 10, -10);
     }
 
     #endregion
@@ -348,11 +354,29 @@ public class HumidityViewModel : ForecastGraphViewModelBase
 
         // The section is anchored at midnight of today because the daily points are keyed by date.
         SetSections(DailySections, pointToHighlight, todayDate, DailyMaxLimit, offset);
+        DailySeries =
+        [
+            BuildLine(DailyMaxValues, "Daily Max:", "#049D3C", 0, DailyToolTipLabelFormatter),
+            BuildLine(DailyMinValues, "Daily Min:", "#46C771", 0, DailyToolTipLabelFormatter)
+        ];
+        DailyYAxes = BuildYAxes(DailyMaxLimit, 10, -10);
     }
 
     #endregion
 
     #region Private Methods
+
+    private static LineSeries<DateTimePoint> BuildLine(DateTimePoint[] values, string name, string color, double smoothness,
+        Func<ChartPoint, string> toolTip)
+    {
+        var skColor = SKColor.Parse(color);
+        return new LineSeries<DateTimePoint>
+        {
+            Name = name, Values = values, LineSmoothness = smoothness, GeometrySize = 8,
+            Fill = new SolidColorPaint(skColor.WithAlpha(0x4D)), Stroke = new SolidColorPaint(skColor) { StrokeThickness = 4 },
+            GeometryStroke = new SolidColorPaint(skColor) { StrokeThickness = 3 }, XToolTipLabelFormatter = point => toolTip(point)
+        };
+    }
 
     private static string FormatValueLabelerY(double value)
     {

@@ -490,10 +490,10 @@ public class LocationsViewModel : ViewModelBase
         // every row.
         LocationItems.Add(
             new LocationItem(
-                Location: model,
-                SetCurrentLocationCommand: SetCurrentLocationCommand,
-                DeleteLocationCommand: DeleteLocationCommand,
-                ShowTextToolTips: Preferences.ShowTextToolTips));
+                location: model,
+                setCurrentLocationCommand: SetCurrentLocationCommand,
+                deleteLocationCommand: DeleteLocationCommand,
+                showTextToolTips: Preferences.ShowTextToolTips));
     }
 
     /// <summary>

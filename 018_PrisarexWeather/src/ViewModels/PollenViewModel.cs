@@ -77,10 +77,10 @@ public class PollenViewModel : ActivatableViewModelBase {
             async _ => {
                 try {
                     var location = _preferences.CurrentLocation;
-                    _logger.LocationChanged(location?.Latitude, location?.Longitude);
+                    _logger.LocationChanged(4501, location?.Latitude, location?.Longitude);
                     await UpdateAsync().ConfigureAwait(false);
                 }
-                catch (Exception ex) { _logger.LocationChangeFailed(ex); }
+                catch (Exception ex) { _logger.LocationChangeFailed(4502, ex); }
             }
         );
 
@@ -88,10 +88,10 @@ public class PollenViewModel : ActivatableViewModelBase {
             x => x.SelectedRefreshInterval,
             async _ => {
                 try {
-                    _logger.RefreshIntervalChanged();
+                    _logger.RefreshIntervalChanged(4503);
                     await RestartLoopAsync().ConfigureAwait(false);
                 }
-                catch (Exception ex) { _logger.IntervalChangeFailed(ex); }
+                catch (Exception ex) { _logger.IntervalChangeFailed(4504, ex); }
             }
         );
 
@@ -99,10 +99,10 @@ public class PollenViewModel : ActivatableViewModelBase {
             x => x.AtmosporeApiKey,
             async _ => {
                 try {
-                    _logger.ApiKeyChanged();
+                    _logger.ApiKeyChanged(4505);
                     await UpdateAsync().ConfigureAwait(false);
                 }
-                catch (Exception ex) { _logger.ApiKeyChangeFailed(ex); }
+                catch (Exception ex) { _logger.ApiKeyChangeFailed(4506, ex); }
             }
         );
 
@@ -124,7 +124,7 @@ public class PollenViewModel : ActivatableViewModelBase {
             await UpdateAsync().ConfigureAwait(false);
         }
         catch (Exception ex) {
-            _logger.UnexpectedError(ex);
+            _logger.UnexpectedError(4507, ex);
         }
 
         var token = cancellationToken;
@@ -148,15 +148,15 @@ public class PollenViewModel : ActivatableViewModelBase {
                 // _loopCts itself is cancelled, the view model is disposing and the loop ends.
                 if (!_loopCts.IsCancellationRequested) {
                     token = _loopCts.Token;
-                    _logger.LoopRestarting();
+                    _logger.LoopRestarting(4508);
                     continue;
                 }
 
-                _logger.LoopStopped();
+                _logger.LoopStopped(4509);
                 break;
             }
             catch (Exception ex) {
-                _logger.CriticalLoopError(ex);
+                _logger.CriticalLoopError(4510, ex);
             }
         }
     }
@@ -180,7 +180,7 @@ public class PollenViewModel : ActivatableViewModelBase {
         // A zero timeout makes this a non-blocking try. A trigger that arrives while a fetch is
         // running is dropped, not queued.
         if (!await _updateLock.WaitAsync(0).ConfigureAwait(false)) {
-            _logger.FetchInProgress();
+            _logger.FetchInProgress(4511);
             return;
         }
 
@@ -189,7 +189,7 @@ public class PollenViewModel : ActivatableViewModelBase {
 
         try {
             if (_preferences.CurrentLocation is null) {
-                _logger.NoLocation();
+                _logger.NoLocation(4512);
                 return;
             }
 
@@ -204,10 +204,10 @@ public class PollenViewModel : ActivatableViewModelBase {
             Task<PollenInformation?>? pollenTask = null;
 
             if (cachedPollen != null) {
-                _logger.UsingCache();
+                _logger.UsingCache(4513);
             }
             else {
-                _logger.CacheStale();
+                _logger.CacheStale(4514);
 
                 // The day uses local time, not UTC, so it matches the user's calendar date.
                 var dayStr = $"{DateTime.Now:yyyy-MM-dd}";
@@ -256,7 +256,7 @@ public class PollenViewModel : ActivatableViewModelBase {
                 IsDataAvailable = true;
 
                 var duration = DateTime.UtcNow - startTime;
-                _logger.DataUpdated(
+                _logger.DataUpdated(4515, 
                     duration.TotalMilliseconds,
                     _consecutiveErrors + 1,
                     cachedPollen != null);
@@ -265,17 +265,17 @@ public class PollenViewModel : ActivatableViewModelBase {
             });
         }
         catch (TimeoutException ex) {
-            _logger.Timeout(ex, FetchTimeoutSeconds);
+            _logger.Timeout(4516, ex, FetchTimeoutSeconds);
             _consecutiveErrors++;
             UpdateBackoff();
         }
         catch (HttpRequestException ex) {
-            _logger.NetworkError(ex);
+            _logger.NetworkError(4517, ex);
             _consecutiveErrors++;
             UpdateBackoff();
         }
         catch (Exception ex) {
-            _logger.UnexpectedError(ex);
+            _logger.UnexpectedError(4518, ex);
             _consecutiveErrors++;
             UpdateBackoff();
         }
@@ -307,7 +307,7 @@ public class PollenViewModel : ActivatableViewModelBase {
             BaseBackoffSeconds * Math.Pow(2, _consecutiveErrors - 1),
             MaxBackoffSeconds);
 
-        _logger.Backoff(_backoffSeconds, _consecutiveErrors);
+        _logger.Backoff(4519, _backoffSeconds, _consecutiveErrors);
     }
 
     protected override void OnDisposing() {
@@ -320,10 +320,10 @@ public class PollenViewModel : ActivatableViewModelBase {
                 _timerTask.GetAwaiter().GetResult();
             }
             catch (OperationCanceledException) {
-                _logger.DisposalCleanExit();
+                _logger.DisposalCleanExit(4520);
             }
             catch (Exception ex) {
-                _logger.DisposalError(ex);
+                _logger.DisposalError(4521, ex);
             }
         }
 
@@ -340,11 +340,11 @@ public class PollenViewModel : ActivatableViewModelBase {
             if (e.PropertyName != "CurrentCulture" && e.PropertyName != "Item[]")
                 return;
 
-            _logger.LanguageChanged();
+            _logger.LanguageChanged(4522);
             await UpdateAsync().ConfigureAwait(false);
         }
         catch (Exception ex) {
-            _logger.LanguageChangeFailed(ex);
+            _logger.LanguageChangeFailed(4523, ex);
         }
     }    
 }

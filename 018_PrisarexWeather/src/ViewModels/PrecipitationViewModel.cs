@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LiveChartsCore.Kernel;
+using LiveChartsCore.SkiaSharpView;
+using LiveChartsCore.SkiaSharpView.Painting;
 using Microsoft.Extensions.Logging;
+using SkiaSharp;
 using Prisarex.Extensions.MVVM.V2.Extensions;
 using Prisarex.Weather.Helpers;
 using Prisarex.Weather.Models.Implementation;
@@ -194,6 +198,8 @@ public class PrecipitationViewModel : ForecastGraphViewModelBase
 		// Half an hour of ticks, half of one hourly segment.
 		var todayTicks = TimeSpan.FromMinutes(30).Ticks;
 		SetSections(HourlySections, currentPoint, todayDate, HourlyMaxLimit, todayTicks);
+		HourlySeries = [BuildColumns(HourlyValues, "#3F75FF", HourlySegmentWidth, HourlyToolTipLabelFormatter)];
+		HourlyYAxes = BuildYAxes(HourlyMaxLimit, HourlyStep);
 	}
 
 	protected override void BuildDailyGraph()
@@ -250,7 +256,16 @@ public class PrecipitationViewModel : ForecastGraphViewModelBase
 		// About half a day, used as the section width around today's daily point.
 		var todayTicks = TimeSpan.FromHours(12.5).Ticks; // Some arbitrary number
 		SetSections(DailySections, currentPoint, todayDate, DailyMaxLimit, todayTicks);
+		DailySeries = [BuildColumns(DailyValues, "#46C771", DailySegmentWidth, DailyToolTipLabelFormatter)];
+		DailyYAxes = BuildYAxes(DailyMaxLimit, DailyStep);
 	}
+
+	private static ColumnSeries<LiveChartsCore.Defaults.DateTimePoint> BuildColumns(LiveChartsCore.Defaults.DateTimePoint[] values,
+		string color, double maxBarWidth, Func<ChartPoint, string> toolTip) => new()
+	{
+		Values = values, Fill = new SolidColorPaint(SKColor.Parse(color)), Stroke = new SolidColorPaint(SKColors.Black) { StrokeThickness = 1 },
+		Padding = 2, MaxBarWidth = maxBarWidth, XToolTipLabelFormatter = point => toolTip(point)
+	};
 
 	private static string FormatValueLabelerY(double value)
 	{

@@ -15,7 +15,12 @@ public class RootViewModel : ViewModelBase
 
 	public DialogStore DialogStore { get => field; set => NotifyOfChange(value, ref field); }
 
-	public RootViewModel(IRouter router, PreferencesStore preferencesStore, StatusStore statusStore, DialogStore dialogStore)
+	/// <summary>
+	/// The current condition's day or night sets the night tint.
+	/// </summary>
+	public WeatherDataStore WeatherDataStore { get; }
+
+	public RootViewModel(IRouter router, PreferencesStore preferencesStore, StatusStore statusStore, DialogStore dialogStore, WeatherDataStore weatherDataStore)
 	{
 		Router = router ?? throw new ArgumentNullException(nameof(router));
 		
@@ -28,5 +33,6 @@ public class RootViewModel : ViewModelBase
 		PreferencesStore = preferencesStore;
 		StatusStore = statusStore;
 		DialogStore = dialogStore;
+		WeatherDataStore = weatherDataStore;
 	}
 }

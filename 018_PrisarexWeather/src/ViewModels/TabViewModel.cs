@@ -1,3 +1,4 @@
+using Prisarex.Extensions.MVVM.V2.Extensions;
 using Prisarex.Weather.Services.Routing;
 using Prisarex.Weather.Stores;
 using Prisarex.Weather.ViewModels.Base;

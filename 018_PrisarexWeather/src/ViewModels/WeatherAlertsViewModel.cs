@@ -1,3 +1,4 @@
+using Prisarex.Extensions.MVVM.V2.Extensions;
 using Microsoft.Extensions.Logging;
 using Prisarex.Weather.Models.Implementation.WeatherAlerts;
 using Prisarex.Weather.Services;

@@ -1,3 +1,4 @@
+using Prisarex.Extensions.MVVM.V2.Extensions;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Avalonia.Controls;

@@ -9,15 +9,4 @@ public partial class TabView : UserControl
       // Must run first so the compiled XAML tree exists before use.
       InitializeComponent();
    }
-   /// <summary>
-   /// Excluded from coverage; passing false skips XAML loading, leaving the control empty.
-   /// </summary>
-   [ExcludeFromCodeCoverage]
-   public void InitializeComponent(bool loadXaml = true)
-   {
-      if (loadXaml)
-      {
-         AvaloniaXamlLoader.Load(this);
-      }
-   }
 }

@@ -33,7 +33,7 @@ public static class TouchKeyboardBehavior
         textBox.GotFocus += OnTextBoxGotFocus;
         textBox.LostFocus += OnTextBoxLostFocus;
 
-        _logger.BehaviorAttached(nameof(TouchKeyboardBehavior), textBox.Name ?? "unnamed");
+        _logger.BehaviorAttached(4701, nameof(TouchKeyboardBehavior), textBox.Name ?? "unnamed");
       }
       else
       {
@@ -42,7 +42,7 @@ public static class TouchKeyboardBehavior
         textBox.GotFocus -= OnTextBoxGotFocus;
         textBox.LostFocus -= OnTextBoxLostFocus;
 
-        _logger.BehaviorDetached(nameof(TouchKeyboardBehavior), textBox.Name ?? "unnamed");
+        _logger.BehaviorDetached(4702, nameof(TouchKeyboardBehavior), textBox.Name ?? "unnamed");
       }
     });
 
@@ -120,7 +120,7 @@ public static class TouchKeyboardBehavior
     if (!GetEnableTouchKeyboard(textBox))
       return;
 
-    _logger.KeyboardShowRequested(textBox.Name ?? "unnamed");
+    _logger.KeyboardShowRequested(4703, textBox.Name ?? "unnamed");
     ShowTouchKeyboard();
   }
   
@@ -132,7 +132,7 @@ public static class TouchKeyboardBehavior
     if (!GetEnableTouchKeyboard(textBox))
       return;
 
-    _logger.KeyboardCloseRequested(textBox.Name ?? "unnamed");
+    _logger.KeyboardCloseRequested(4704, textBox.Name ?? "unnamed");
     CloseTouchKeyboard();
   }
   
@@ -147,7 +147,7 @@ public static class TouchKeyboardBehavior
         string tabTipPath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) +
                             "\\Common Files\\Microsoft Shared\\ink\\TabTip.exe";
 
-        _logger.KeyboardLaunchAttempted("TabTip.exe", tabTipPath);
+        _logger.KeyboardLaunchAttempted(4705, "TabTip.exe", tabTipPath);
         
         Process.Start(new ProcessStartInfo
         {
@@ -155,11 +155,11 @@ public static class TouchKeyboardBehavior
           UseShellExecute = true
         });
         
-        _logger.KeyboardLaunched("TabTip.exe");
+        _logger.KeyboardLaunched(4706, "TabTip.exe");
       } 
       catch (Exception ex)
       {
-        _logger.KeyboardLaunchFailed(ex, "TabTip.exe");
+        _logger.KeyboardLaunchFailed(4707, ex, "TabTip.exe");
       }
     } 
     else if (OperatingSystem.IsLinux())
@@ -170,38 +170,38 @@ public static class TouchKeyboardBehavior
         // Check if we're on a Raspberry Pi and use the appropriate keyboard
         if (Preferences.IsRaspberryPi)
         {
-          _logger.KeyboardLaunchAttempted("OSK0", "Raspberry Pi");
+          _logger.KeyboardLaunchAttempted(4708, "OSK0", "Raspberry Pi");
           // Process.Start does not wait for busctl, so a failed D-Bus call throws nothing here.
           // Only a failure to start a program reaches the fallback.
           Process.Start("busctl", "call --user sm.puri.OSK0 /sm/puri/OSK0 sm.puri.OSK0 SetVisible b true");
-          _logger.KeyboardLaunched("OSK0");
+          _logger.KeyboardLaunched(4709, "OSK0");
         }
         else
         {
-          _logger.KeyboardLaunchAttempted("onboard", "Linux");
+          _logger.KeyboardLaunchAttempted(4710, "onboard", "Linux");
           Process.Start("onboard");
-          _logger.KeyboardLaunched("onboard");
+          _logger.KeyboardLaunched(4711, "onboard");
         }
       }
       catch (Exception ex)
       {
         // This runs only when busctl or onboard could not be started at all.
-        _logger.KeyboardFallback(ex, "primary Linux keyboard", "matchbox-keyboard");
+        _logger.KeyboardFallback(4712, ex, "primary Linux keyboard", "matchbox-keyboard");
         
         try
         {
           Process.Start("matchbox-keyboard");
-          _logger.KeyboardLaunched("matchbox-keyboard");
+          _logger.KeyboardLaunched(4713, "matchbox-keyboard");
         }
         catch (Exception ex2)
         {
-          _logger.KeyboardLaunchFailed(ex2, "matchbox-keyboard");
+          _logger.KeyboardLaunchFailed(4714, ex2, "matchbox-keyboard");
         }
       }
     } 
     else
     {
-      _logger.KeyboardNotSupported("show");
+      _logger.KeyboardNotSupported(4715, "show");
     }
   }
   
@@ -218,12 +218,12 @@ public static class TouchKeyboardBehavior
         {
           // If one Kill throws, the remaining processes are skipped and the error is logged below.
           process.Kill();
-          _logger.KeyboardClosed("TabTip.exe");
+          _logger.KeyboardClosed(4716, "TabTip.exe");
         }
       }
       catch (Exception ex)
       {
-        _logger.KeyboardCloseFailed(ex, "TabTip.exe");
+        _logger.KeyboardCloseFailed(4717, ex, "TabTip.exe");
       }
     } 
     else if (OperatingSystem.IsLinux())
@@ -233,9 +233,9 @@ public static class TouchKeyboardBehavior
         // Check if we're on a Raspberry Pi, the OSK0 can actually be closed cleanly via D-Bus
         if (Preferences.IsRaspberryPi)
         {
-          _logger.KeyboardCloseAttempted("hide", "OSK0", "Raspberry Pi");
+          _logger.KeyboardCloseAttempted(4718, "hide", "OSK0", "Raspberry Pi");
           Process.Start("busctl", "call --user sm.puri.OSK0 /sm/puri/OSK0 sm.puri.OSK0 SetVisible b false");
-          _logger.KeyboardClosed("OSK0");
+          _logger.KeyboardClosed(4719, "OSK0");
         }
         else
         {
@@ -244,17 +244,17 @@ public static class TouchKeyboardBehavior
           // Both pkill calls run and their exit codes are ignored, so "closed" is logged even when
           // no keyboard was running.
           Process.Start("pkill", "matchbox-keyboard");
-          _logger.KeyboardClosed("onboard/matchbox-keyboard");
+          _logger.KeyboardClosed(4720, "onboard/matchbox-keyboard");
         }
       }
       catch (Exception ex)
       {
-        _logger.KeyboardCloseFailed(ex, "Linux on-screen keyboard");
+        _logger.KeyboardCloseFailed(4721, ex, "Linux on-screen keyboard");
       }
     } 
     else
     {
-      _logger.KeyboardNotSupported("close");
+      _logger.KeyboardNotSupported(4722, "close");
     }
   }
   

@@ -49,7 +49,7 @@ public class ApiHostService : IHostedService
             // null and only logs.
             if (!_preferencesStore.UseBackendApi)
             {
-                _logger.ServiceDisabled();
+                _logger.ServiceDisabled(4601);
                 return Task.CompletedTask;
             }
 
@@ -87,7 +87,7 @@ public class ApiHostService : IHostedService
         }
         catch (Exception ex)
         {
-            _logger.ServiceStartFailed(ex);
+            _logger.ServiceStartFailed(4602, ex);
             // Rethrown so the host sees the failure after it is logged.
             throw;
         }
@@ -98,7 +98,7 @@ public class ApiHostService : IHostedService
     {
         try
         {
-            _logger.ServiceStopping();
+            _logger.ServiceStopping(4603);
 
             if (_cancellationTokenSource != null)
             {
@@ -115,12 +115,12 @@ public class ApiHostService : IHostedService
                 _app = null;
             }
 
-            _logger.ServiceStopped();
+            _logger.ServiceStopped(4604);
         }
         catch (Exception ex)
         {
             // Stop failures are logged and swallowed so application shutdown continues.
-            _logger.ServiceStopFailed(ex);
+            _logger.ServiceStopFailed(4605, ex);
         }
     }
 
@@ -133,10 +133,10 @@ public class ApiHostService : IHostedService
         // Health endpoints
         app.MapGet("/api/health", [SuppressMessage("Style", "IDE0039:Use local function", Justification = "<Pending>")] () =>
         {
-            _logger.HealthCheckRequested();
+            _logger.HealthCheckRequested(4606);
             var info = new ApiResponseModels.HealthResponse(
                 Status: "alive",
-                Service: "OneSky Forecast",
+                Application: "OneSky Forecast",
                 Version: "1.6.4",
                 Timestamp: DateTime.UtcNow);
 
@@ -145,8 +145,8 @@ public class ApiHostService : IHostedService
 
         app.MapGet("/api/isalive", [SuppressMessage("Style", "IDE0039:Use local function", Justification = "<Pending>")] () =>
         {
-            _logger.IsAliveCheckRequested();
-            var response = new ApiResponseModels.IsAliveResponse(IsAlive: true);
+            _logger.IsAliveCheckRequested(4607);
+            var response = new ApiResponseModels.IsAliveResponse(Alive: true);
 
             return Results.Json(response, ApiJsonSerializerContext.Default.IsAliveResponse);
         });
@@ -161,7 +161,7 @@ public class ApiHostService : IHostedService
                 // example, " USA " gives "us" and "Canada" gives "ca".
                 var countryCodes = country?.Trim() == "USA" ? "us" : country != null ? "ca" : null;
 
-                _logger.LocationUpdateStarted(query);
+                _logger.LocationUpdateStarted(4608, query);
 
                 // Checked after the country mapping and the start log, so a blank query is still
                 // logged before the 400 reply.
@@ -173,7 +173,7 @@ public class ApiHostService : IHostedService
                         statusCode: 400);
                 }
 
-                _logger.GeocodingQueryReceived(query);
+                _logger.GeocodingQueryReceived(4609, query);
 
                 // Use the geocoding helper to find the location
                 var locale = LocalizationService.Instance.CurrentCulture.Name;
@@ -183,7 +183,7 @@ public class ApiHostService : IHostedService
 
                 if (locations == null || locations.Length == 0)
                 {
-                    _logger.GeocodingNoResults(query);
+                    _logger.GeocodingNoResults(4610, query);
                     return Results.Json(
                         new ApiResponseModels.LocationNotFoundResponse("Could not find location for the given query", query),
                         ApiJsonSerializerContext.Default.LocationNotFoundResponse,
@@ -196,7 +196,7 @@ public class ApiHostService : IHostedService
                 // flag when CurrentLocation changes.
                 foundLocation.IsSelected = true;
                 _preferencesStore.CurrentLocation = foundLocation;
-                _logger.LocationUpdatedSuccessfully(foundLocation.City, foundLocation.State);
+                _logger.LocationUpdatedSuccessfully(4611, foundLocation.City, foundLocation.State);
 
                 return Results.Json(
                     new ApiResponseModels.SuccessResponse(true, "Location updated successfully"),
@@ -204,7 +204,7 @@ public class ApiHostService : IHostedService
             }
             catch (Exception ex)
             {
-                _logger.LocationUpdateFailed(ex);
+                _logger.LocationUpdateFailed(4612, ex);
                 // The exception message is returned to the caller as the problem detail.
                 return Results.Problem(
                     detail: ex.Message,
@@ -213,6 +213,6 @@ public class ApiHostService : IHostedService
             }
         });
 
-        _logger.EndpointsConfigured();
+        _logger.EndpointsConfigured(4613);
     }
 }

@@ -5,6 +5,7 @@ using System.Globalization;
 using LiveChartsCore;
 using LiveChartsCore.Defaults;
 using LiveChartsCore.Kernel;
+using LiveChartsCore.Kernel.Sketches;
 using LiveChartsCore.SkiaSharpView;
 using LiveChartsCore.SkiaSharpView.Painting;
 using SkiaSharp;
@@ -125,6 +126,53 @@ public abstract class ForecastGraphViewModelBase : ActivatableViewModelBase
 		protected set => NotifyOfChange(value, ref dailyStep);
 	}
 	
+	// Chart series and axes, built from the values above (the charts bind to these).
+	private static readonly SolidColorPaint SeparatorPaint = new(new SKColor(128, 128, 128, 102)) { StrokeThickness = 1 };
+	private static readonly SolidColorPaint LabelPaint = new(new SKColor(255, 255, 255, 204));
+
+	public             ISeries[]        HourlySeries
+	{
+		get => field;
+		protected set => NotifyOfChange(value, ref field);
+	} = [];
+
+	public             ISeries[]        DailySeries
+	{
+		get => field;
+		protected set => NotifyOfChange(value, ref field);
+	} = [];
+
+	public             ICartesianAxis[] HourlyXAxes { get; } = [BuildXAxis(FormatHourlyLabelerX, TimeSpan.FromHours(1))];
+
+	public             ICartesianAxis[] DailyXAxes  { get; } = [BuildXAxis(FormatDailyLabelerX, TimeSpan.FromDays(1))];
+
+	public             ICartesianAxis[] HourlyYAxes
+	{
+		get => field;
+		protected set => NotifyOfChange(value, ref field);
+	} = [];
+
+	public             ICartesianAxis[] DailyYAxes
+	{
+		get => field;
+		protected set => NotifyOfChange(value, ref field);
+	} = [];
+
+	private static Axis BuildXAxis(Func<double, string> labeler, TimeSpan unit) => new()
+	{
+		Labeler = labeler, UnitWidth = unit.Ticks, MinStep = unit.Ticks, TextSize = 14,
+		LabelsPaint = LabelPaint, SeparatorsPaint = SeparatorPaint
+	};
+
+	protected ICartesianAxis[] BuildYAxes(double maxLimit, double step, double minLimit = -0.000001) =>
+	[
+		new Axis
+		{
+			Name = YAxisLabel, NameTextSize = 16, NamePaint = LabelPaint, Labeler = ValueLabelerY, TextSize = 14,
+			MinLimit = minLimit, MaxLimit = maxLimit, MinStep = step, LabelsPaint = LabelPaint, SeparatorsPaint = SeparatorPaint
+		}
+	];
+
 	#region Startup and Shutdown
 
 	protected ForecastGraphViewModelBase(PreferencesStore preferencesStore,

@@ -17,7 +17,7 @@ namespace Prisarex.Weather.Widgets.AddLocationModal;
 /// <summary>
 /// View model for the modal that searches for and selects a location to add.
 /// </summary>
-public class AddLocationModalViewModel : Extensions.MVVM.V2.Models.ModelBase {
+public class AddLocationModalViewModel : Prisarex.Extensions.MVVM.V2.Models.ModelBase {
     #region Fields
     private readonly ILogger<AddLocationModalViewModel> _logger;
     private readonly RelayCommandAsync _searchCommand;
@@ -68,9 +68,9 @@ public class AddLocationModalViewModel : Extensions.MVVM.V2.Models.ModelBase {
                 } catch (Exception ex) {
                     _logger.SearchFailed(
                         eventId: 4105,
-                        exception: ex,
+                        ex: ex,
                         query: Query ?? string.Empty,
-                        caller: "Not Specified"
+                        country: "Not Specified"
                     );
                 }
             },
@@ -109,7 +109,7 @@ public class AddLocationModalViewModel : Extensions.MVVM.V2.Models.ModelBase {
         _logger.SearchStarted(
             eventId: 4101,
             query: query,
-            caller: "Not Specified"
+            country: "Not Specified"
         );
 
         try {
@@ -136,7 +136,7 @@ public class AddLocationModalViewModel : Extensions.MVVM.V2.Models.ModelBase {
                 _logger.SearchNoResults(
                     eventId: 4103,
                     query: query!,
-                    caller: "Not Specified"
+                    country: "Not Specified"
                 );
                 return;
             }
@@ -148,9 +148,9 @@ public class AddLocationModalViewModel : Extensions.MVVM.V2.Models.ModelBase {
 
             _logger.SearchCompleted(
                 eventId: 4102,
-                resultCount: addressLocations.Length,
+                count: addressLocations.Length,
                 query: query!,
-                caller: "Not Specified"
+                country: "Not Specified"
             );
         } finally {
             _isSearching = false;

@@ -1,7 +1,8 @@
 using Avalonia;
 using Avalonia.Controls;
 using Prisarex.Weather.Helpers;
-using Prisarex.Weather.Models;
+using Prisarex.Weather.Models.Implementation;
+using Prisarex.Weather.Models.Implementation.WeatherForecast;
 
 namespace Prisarex.Weather.Widgets.Precipitation;
 

@@ -1,6 +1,8 @@
 using Prisarex.Extensions.MVVM.V2.Models;
 using Prisarex.Weather.Helpers;
-using Prisarex.Weather.Models;
+using Prisarex.Weather.Models.Implementation;
+using Prisarex.Weather.Models.Implementation.Precipitation;
+using Prisarex.Weather.Models.Implementation.WeatherForecast;
 
 namespace Prisarex.Weather.Widgets.Precipitation;
 

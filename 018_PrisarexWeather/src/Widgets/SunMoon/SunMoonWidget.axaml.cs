@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Prisarex.Weather.Helpers;
-using Prisarex.Weather.Widgets.Humidity;
 
 namespace Prisarex.Weather.Widgets.SunMoon;
 
@@ -18,21 +17,17 @@ public partial class SunMoonWidget : UserControl
     private SKColor _moonFillColor;
     private SKColor _moonBackgroundColor;
 
-    /// <summary>
-    /// Registered with HumidityWidget as owner, so these properties belong to that type's
-    /// registration rather than to SunMoonWidget.
-    /// </summary>
     public static readonly StyledProperty<Color> SunFillColorProperty =
-        AvaloniaProperty.Register<HumidityWidget, Color>(nameof(SunFillColor));
+        AvaloniaProperty.Register<SunMoonWidget, Color>(nameof(SunFillColor));
 
     public static readonly StyledProperty<Color> SunBackgroundColorProperty =
-        AvaloniaProperty.Register<HumidityWidget, Color>(nameof(SunBackgroundColor));
+        AvaloniaProperty.Register<SunMoonWidget, Color>(nameof(SunBackgroundColor));
 
     public static readonly StyledProperty<Color> MoonFillColorProperty =
-        AvaloniaProperty.Register<HumidityWidget, Color>(nameof(MoonFillColor));
+        AvaloniaProperty.Register<SunMoonWidget, Color>(nameof(MoonFillColor));
 
     public static readonly StyledProperty<Color> MoonBackgroundColorProperty =
-        AvaloniaProperty.Register<HumidityWidget, Color>(nameof(MoonBackgroundColor));
+        AvaloniaProperty.Register<SunMoonWidget, Color>(nameof(MoonBackgroundColor));
 
     /// <summary>
     /// Maps each sun colour property to the action that caches its Skia form; looked up in

@@ -243,13 +243,13 @@ public class SunMoonWidgetViewModel : ModelBase
     private void SetSubscriptions()
     {
         // A change of time format only relabels the text. Ranges and gauges do not depend on it.
-        _ = _preferencesStore.Subscribe(x => x.SelectedTimeFormatUnit, value =>
+        _preferencesStore.Subscribe(x => x.SelectedTimeFormatUnit, value =>
         {
             _timeUnit = value;
             UpdateSunriseSunsetTimes();
         }, null);
 
-        _ = _weatherDataStore.Subscribe(x => x.SunMoonPoint, value =>
+        _weatherDataStore.Subscribe(x => x.SunMoonPoint, value =>
         {
             _sunMoonPoint = value;
             Update();
@@ -257,7 +257,7 @@ public class SunMoonWidgetViewModel : ModelBase
 
         // Availability follows the store's flag on its own. It can be false while an older point
         // is still drawn.
-        _ = _weatherDataStore.Subscribe(x => x.IsSunMoonPointValid, value => IsDataAvailable = value, null);
+        _weatherDataStore.Subscribe(x => x.IsSunMoonPointValid, value => IsDataAvailable = value, null);
     }
 
     /// <summary>
