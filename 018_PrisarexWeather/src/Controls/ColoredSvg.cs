@@ -60,7 +60,7 @@ public class ColoredSvg : Control
         if (Fill is ISolidColorBrush brush)
         {
             var color = $"#{brush.Color.R:X2}{brush.Color.G:X2}{brush.Color.B:X2}";
-            css = FillEntireSvg ? $"* {{ fill: {color}; }}" : $"path {{ fill: {color}; }}";
+            css = FillEntireSvg ? $"path, circle, ellipse, rect, polygon, polyline {{ fill: {color}; }}" : $"path {{ fill: {color}; }}";
         }
 
         try

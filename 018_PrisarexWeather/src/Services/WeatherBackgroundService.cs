@@ -1,6 +1,7 @@
 using Avalonia.Threading;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
+using Prisarex.Extensions.MVVM.V2.Commands;
 using Prisarex.Extensions.MVVM.V2.Extensions;
 using Prisarex.Weather.Configuration;
 using Prisarex.Weather.Helpers.Services;
@@ -69,6 +70,8 @@ public class WeatherBackgroundService : BackgroundService
 
         // Initialize helper services
         _sunMoonCacheService = new SunMoonCacheService("sunrisesunset_cache.json", _logger);
+        // The status bar's refresh button runs the same refresh as a location change.
+        _statusStore.RefreshCommand = new RelayCommandAsync(() => TriggerRefreshAsync().AsTask());
         SetSubscriptions();
     }
     #endregion Constructor

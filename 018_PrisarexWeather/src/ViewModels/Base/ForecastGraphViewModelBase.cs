@@ -160,7 +160,9 @@ public abstract class ForecastGraphViewModelBase : ActivatableViewModelBase
 
 	private static Axis BuildXAxis(Func<double, string> labeler, TimeSpan unit) => new()
 	{
-		Labeler = labeler, UnitWidth = unit.Ticks, MinStep = unit.Ticks, TextSize = 14,
+		// The chart also asks for labels of values outside any date while it measures.
+		Labeler = value => value < DateTime.MinValue.Ticks || value > DateTime.MaxValue.Ticks ? string.Empty : labeler(value),
+		UnitWidth = unit.Ticks, MinStep = unit.Ticks, TextSize = 14,
 		LabelsPaint = LabelPaint, SeparatorsPaint = SeparatorPaint
 	};
 

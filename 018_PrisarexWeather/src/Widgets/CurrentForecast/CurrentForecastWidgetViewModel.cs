@@ -200,6 +200,7 @@ namespace Prisarex.Weather.Widgets.CurrentForecast
 			TemperatureUnit = _preferencesStore.SelectedTemperatureUnit;
 
 			IsDataAvailable = _weatherDataStore.IsCurrentForecastValid;
+			HasWeatherAlerts = _weatherDataStore.HasWeatherAlerts;
 
 			// Initial values are read above before subscribing. Update then renders them once
 			// without waiting for a change.
@@ -228,6 +229,8 @@ namespace Prisarex.Weather.Widgets.CurrentForecast
 			});
 
 			// Availability changes only toggle the flag and do not trigger Update.
+			_weatherDataStore.Subscribe(x => x.HasWeatherAlerts, value => HasWeatherAlerts = value);
+
 			_weatherDataStore.Subscribe(x => x.IsCurrentForecastValid, value =>
 			{
 				IsDataAvailable = value;
