@@ -1,0 +1,247 @@
+using System.Net;
+using Avalonia.Controls;
+using Avalonia.Headless.XUnit;
+using LiveChartsCore.SkiaSharpView;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Prisarex.Weather.Helpers;
+using Prisarex.Weather.Models.Implementation;
+using Prisarex.Weather.Models.Implementation.Geocoding;
+using Prisarex.Weather.Models.Implementation.WeatherAlerts;
+using Prisarex.Weather.Services;
+using Prisarex.Weather.Services.Api;
+using Prisarex.Weather.Stores;
+using Prisarex.Weather.ViewModels;
+using Prisarex.Weather.Widgets.AddLocationModal;
+
+namespace Prisarex.Weather.Tests;
+
+/// <summary>
+/// Each job of the Weather program through its own view models and stores as its DI container
+/// joins them, with the stand-in answering the helpers.
+/// </summary>
+public class WeatherJobsTests
+{
+    private static async Task<ServiceProvider> FilledContainerAsync()
+    {
+        var container = Weather.NewContainer();
+        container.GetRequiredService<WeatherBackgroundService>();
+        container.GetRequiredService<StatusStore>().RefreshCommand!.Execute(null);
+        var data = container.GetRequiredService<WeatherDataStore>();
+        Assert.True(await Weather.WaitForAsync(() => data.CurrentCondition != null && data.HourlyForecast is { Length: > 0 }));
+        return container;
+    }
+
+    [AvaloniaFact]
+    public async Task Refresh_button_runs_the_background_refresh_and_fills_every_store()
+    {
+        using var container = Weather.NewContainer();
+        container.GetRequiredService<WeatherBackgroundService>();
+        var status = container.GetRequiredService<StatusStore>();
+        var data = container.GetRequiredService<WeatherDataStore>();
+
+        status.RefreshCommand!.Execute(null);
+
+        Assert.True(await Weather.WaitForAsync(() => data.CurrentCondition != null && data.HourlyForecast is { Length: > 0 }
+            && data.HourlyAirQualityPoints is { Length: > 0 } && data.SunMoonPoint != null && !status.IsLoading));
+        Assert.Contains(data.HourlyForecast, x => x.IsCurrent);
+    }
+
+    [AvaloniaFact]
+    public void Tab_strip_shows_alerts_and_pollen_only_when_present_and_refresh_only_on_the_dashboard()
+    {
+        using var container = Weather.NewContainer();
+        var tabs = container.GetRequiredService<TabViewModel>();
+        var data = container.GetRequiredService<WeatherDataStore>();
+        var status = container.GetRequiredService<StatusStore>();
+
+        Assert.Equal([typeof(DashboardViewModel), typeof(WeatherAlertsViewModel), typeof(PrecipitationViewModel), typeof(HumidityViewModel),
+            typeof(PollenViewModel), typeof(LocationsViewModel), typeof(PreferencesViewModel), typeof(WhatsNewViewModel)],
+            tabs.Tabs.Select(x => x.ViewModelType));
+        Assert.False(tabs.Tabs[1].IsVisible);
+        Assert.False(tabs.Tabs[4].IsVisible);
+
+        data.WeatherAlerts = [new WeatherAlertItem(), new WeatherAlertItem()];
+        container.GetRequiredService<PreferencesStore>().IsAtmosporeKeyValid = true;
+        Assert.True(tabs.Tabs[1].IsVisible);
+        Assert.Equal(2, tabs.Tabs[1].BadgeCount);
+        Assert.True(tabs.Tabs[4].IsVisible);
+
+        Assert.True(status.CanRefresh);
+        tabs.SelectedItem = tabs.Tabs[2];
+        Assert.False(status.CanRefresh);
+    }
+
+    [AvaloniaFact]
+    public void Dashboard_alert_banner_opens_the_alerts_tab_only_while_there_are_alerts()
+    {
+        using var container = Weather.NewContainer();
+        var tabs = container.GetRequiredService<TabViewModel>();
+        var dashboard = (DashboardViewModel)tabs.Tabs[0].Content;
+        tabs.SelectedItem = tabs.Tabs[2];
+
+        dashboard.NavigateToWeatherAlertsCommand.Execute(null);
+        Assert.Same(tabs.Tabs[2], tabs.SelectedItem);
+
+        container.GetRequiredService<WeatherDataStore>().WeatherAlerts = [new WeatherAlertItem()];
+        dashboard.NavigateToWeatherAlertsCommand.Execute(null);
+        Assert.Same(tabs.Tabs[1], tabs.SelectedItem);
+    }
+
+    [AvaloniaFact]
+    public void Weather_alerts_are_listed_most_severe_first()
+    {
+        using var container = Weather.NewContainer();
+        var alerts = container.GetRequiredService<WeatherAlertsViewModel>();
+
+        container.GetRequiredService<WeatherDataStore>().WeatherAlerts =
+        [
+            new WeatherAlertItem { Severity = WeatherAlertSeverity.Minor },
+            new WeatherAlertItem { Severity = WeatherAlertSeverity.Extreme },
+            new WeatherAlertItem { Severity = WeatherAlertSeverity.Moderate }
+        ];
+
+        Assert.Equal([WeatherAlertSeverity.Extreme, WeatherAlertSeverity.Moderate, WeatherAlertSeverity.Minor],
+            alerts.WeatherAlerts.Select(x => x.Severity));
+        Assert.True(alerts.IsDataAvailable);
+    }
+
+    [AvaloniaFact]
+    public async Task Precipitation_and_humidity_screens_build_tiles_and_charts_from_the_forecast()
+    {
+        using var container = await FilledContainerAsync();
+        var precipitation = container.GetRequiredService<PrecipitationViewModel>();
+        var humidity = container.GetRequiredService<HumidityViewModel>();
+
+        Assert.NotNull(precipitation.TotalPrecipTile);
+        Assert.True(precipitation.ShowDailyGraph);
+        var columns = Assert.IsType<ColumnSeries<LiveChartsCore.Defaults.DateTimePoint>>(Assert.Single(precipitation.DailySeries));
+        Assert.Same(precipitation.DailyValues, columns.Values);
+        Assert.Equal(2, humidity.DailySeries.Length);
+        Assert.NotNull(humidity.SmsiTile);
+        Assert.NotEmpty(humidity.HourlyYAxes);
+    }
+
+    [AvaloniaFact]
+    public async Task Pollen_groups_fill_once_a_valid_key_is_saved_and_are_sorted_by_value()
+    {
+        using var container = Weather.NewContainer();
+        var pollen = container.GetRequiredService<PollenViewModel>();
+
+        container.GetRequiredService<PreferencesStore>().AtmosporeApiKey = Weather.PollenKey;
+
+        Assert.True(await Weather.WaitForAsync(() => pollen.IsDataAvailable));
+        foreach (var group in new[] { pollen.TreeGroup, pollen.GrassGroup, pollen.WeedGroup })
+            Assert.Equal(group.Plants.OrderByDescending(x => x.Value).Select(x => x.Value), group.Plants.Select(x => x.Value));
+        Assert.Contains(pollen.TreeGroup.Plants, x => x.Category == "TREE");
+    }
+
+    [AvaloniaFact]
+    public async Task Locations_add_refuses_duplicates_and_delete_spares_the_current_and_the_last()
+    {
+        using var container = Weather.NewContainer();
+        var locations = container.GetRequiredService<LocationsViewModel>();
+        var preferences = locations.Preferences;
+        var current = preferences.CurrentLocation!;
+
+        AddressLocationModel Pick(AddressLocationModel? selection)
+        {
+            locations.AddLocationCommand.Execute(null);
+            var search = (AddLocationModalViewModel)((Control)locations.AddLocationDialog.Content!).DataContext!;
+            search.SelectedLocation = selection;
+            locations.AddLocationDialog.Buttons.Last().Command.Execute(null);
+            Assert.False(locations.AddLocationDialog.IsOpen);
+            return selection!;
+        }
+
+        Pick(new AddressLocationModel { City = current.City, Key = current.Key });
+        Assert.Single(preferences.Locations);
+        Assert.False(locations.DeleteLocationCommand.CanExecute(current));
+
+        var other = Pick(new AddressLocationModel { City = "Martinsburg", Latitude = "39.4562", Longitude = "-77.9639", Key = "martinsburg" });
+        Assert.Equal(2, locations.LocationItems.Count);
+        Assert.False(locations.DeleteLocationCommand.CanExecute(current));
+        Assert.True(locations.DeleteLocationCommand.CanExecute(other));
+
+        locations.SetCurrentLocationCommand.Execute(other);
+        Assert.Same(other, preferences.CurrentLocation);
+        Assert.True(other.IsSelected);
+        Assert.False(current.IsSelected);
+
+        locations.ReorderHandler(1, 0);
+        Assert.Same(other, preferences.Locations[0]);
+        await Task.CompletedTask;
+    }
+
+    [AvaloniaFact]
+    public async Task Preferences_are_saved_to_preferences_json_and_read_back_at_the_next_start()
+    {
+        using var container = Weather.NewContainer();
+        var preferences = container.GetRequiredService<PreferencesStore>();
+        preferences.SetTemperatureUnitCommand.Execute(TemperatureUnits.Fahrenheit);
+        preferences.SetDistanceUnitCommand.Execute(DistanceUnits.Imperial);
+        preferences.SelectedRefreshInterval = 30;
+        preferences.Locations.Add(new AddressLocationModel { City = "Martinsburg", Key = "martinsburg" });
+
+        try
+        {
+            Assert.True(preferences.SavePreferences());
+            var restarted = await PreferencesStore.CreateAsync();
+
+            Assert.Equal(TemperatureUnits.Fahrenheit, restarted.SelectedTemperatureUnit);
+            Assert.Equal(DistanceUnits.Imperial, restarted.SelectedDistanceUnit);
+            Assert.Equal(30, restarted.SelectedRefreshInterval);
+            Assert.Equal(["Shepherdstown", "Martinsburg"], restarted.Locations.Select(x => x.City));
+        }
+        finally
+        {
+            File.Delete(ApplicationHelper.PreferencesFile);
+        }
+    }
+
+    [AvaloniaFact]
+    public void Whats_new_shows_the_markdown_and_falls_back_to_english()
+    {
+        using var container = Weather.NewContainer();
+        var whatsNew = container.GetRequiredService<WhatsNewViewModel>();
+        var english = whatsNew.Content.Count;
+        var preferences = container.GetRequiredService<PreferencesStore>();
+
+        preferences.SelectedLanguage = preferences.Languages.First(x => x.Language == Models.Language.French);
+
+        Assert.NotEqual(0, english);
+        Assert.Equal(english, whatsNew.Content.Count);
+        Assert.DoesNotContain(whatsNew.Content.OfType<TextBlock>(), x => x.Text?.StartsWith("Error") == true);
+    }
+
+    [AvaloniaFact]
+    public async Task Local_api_answers_health_and_sets_the_location_with_400_and_404_as_written()
+    {
+        using var container = Weather.NewContainer();
+        var preferences = container.GetRequiredService<PreferencesStore>();
+        preferences.UseBackendApi = true;
+        var api = container.GetServices<IHostedService>().OfType<ApiHostService>().Single();
+        await api.StartAsync(CancellationToken.None);
+        try
+        {
+            using var client = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:37001") };
+            // The server starts on a task of its own after StartAsync returns.
+            HttpResponseMessage? health = null;
+            for (var i = 0; i < 100 && health is null; i++)
+            {
+                try { health = await client.GetAsync("/api/health"); }
+                catch (HttpRequestException) { await Task.Delay(100); }
+            }
+            Assert.Equal(HttpStatusCode.OK, health?.StatusCode);
+            Assert.Contains("true", await client.GetStringAsync("/api/isalive"));
+            Assert.Equal(HttpStatusCode.BadRequest, (await client.GetAsync("/api/location?query=&country=USA")).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/api/location?query=Nowhereville&country=USA")).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/location?query=Martinsburg&country=USA")).StatusCode);
+            Assert.Equal("Martinsburg", preferences.CurrentLocation?.City);
+        }
+        finally
+        {
+            await api.StopAsync(CancellationToken.None);
+        }
+    }
+}
