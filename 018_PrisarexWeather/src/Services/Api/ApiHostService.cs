@@ -53,7 +53,7 @@ public class ApiHostService : IHostedService
                 return Task.CompletedTask;
             }
 
-            _logger.ServiceStarting(ApiPort);
+            _logger.ServiceStarting(4614, ApiPort);
 
             var builder = WebApplication.CreateBuilder();
 
@@ -81,7 +81,7 @@ public class ApiHostService : IHostedService
             // surfaces on that task rather than in this catch block.
             _ = Task.Run(() => _app.RunAsync(_cancellationTokenSource.Token), cancellationToken);
 
-            _logger.ServiceStarted(ApiPort);
+            _logger.ServiceStarted(4615, ApiPort);
 
             return Task.CompletedTask;
         }
