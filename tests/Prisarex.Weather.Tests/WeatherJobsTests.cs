@@ -200,18 +200,19 @@ public class WeatherJobsTests
     }
 
     [AvaloniaFact]
-    public void Whats_new_shows_the_markdown_and_falls_back_to_english()
+    public void Whats_new_shows_the_markdown_in_the_chosen_language_falling_back_to_english()
     {
         using var container = Weather.NewContainer();
         var whatsNew = container.GetRequiredService<WhatsNewViewModel>();
         var english = whatsNew.Content.Count;
         var preferences = container.GetRequiredService<PreferencesStore>();
 
-        preferences.SelectedLanguage = preferences.Languages.First(x => x.Language == Models.Language.French);
+        preferences.SetLanguageCommand.Execute(preferences.Languages.First(x => x.Language == Models.Language.Arabic));
 
         Assert.NotEqual(0, english);
+        Assert.Equal("ar-SA", Services.Localization.LocalizationService.Instance.CurrentCulture.Name);
         Assert.Equal(english, whatsNew.Content.Count);
-        Assert.DoesNotContain(whatsNew.Content.OfType<TextBlock>(), x => x.Text?.StartsWith("Error") == true);
+        Assert.Equal(Avalonia.Media.FlowDirection.RightToLeft, whatsNew.Content.OfType<TextBlock>().First().FlowDirection);
     }
 
     [AvaloniaFact]
