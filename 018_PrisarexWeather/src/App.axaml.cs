@@ -184,10 +184,11 @@ public class App : Application
 		{
 			Log.Warning("Performing emergency cleanup due to exception");
 
-			// The host stops first, then preferences are saved and the mutex released; the log is
-			// flushed last so messages from every step are written.
-			StopHost();
+			// Preferences are saved first, while the host's services can still be resolved; then the
+			// host stops and the mutex is released; the log is flushed last so messages from every
+			// step are written.
 			SavePreferences();
+			StopHost();
 			ReleaseMutex();
 
 			if (isFatal)

@@ -1,5 +1,6 @@
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Threading;
 using Prisarex.Weather.Services.Routing;
 
 namespace Prisarex.Weather.Controls;
@@ -36,5 +37,12 @@ public class RouterPresenter : ContentControl
         Content = Router?.Current;
     }
 
-    private void OnNavigated(object? sender, NavigationEventArgs e) => Content = e.Current;
+    // The host may dispose the router off the UI thread (crash cleanup); the view follows on the UI thread.
+    private void OnNavigated(object? sender, NavigationEventArgs e)
+    {
+        if (Dispatcher.UIThread.CheckAccess())
+            Content = e.Current;
+        else
+            Dispatcher.UIThread.Post(() => Content = e.Current);
+    }
 }

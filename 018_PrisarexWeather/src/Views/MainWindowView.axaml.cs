@@ -23,6 +23,9 @@ public partial class MainWindowView : Window
         ApplyWindowStyle(preferences.IsTransparencyEnabled, preferences.SelectedWindowStyle);
         preferences.Subscribe(x => x.IsTransparencyEnabled,
             enabled => ApplyWindowStyle(enabled, preferences.SelectedWindowStyle));
+        // Acrylic to Mica leaves the flag on, so the style itself is followed too.
+        preferences.Subscribe(x => x.SelectedWindowStyle,
+            style => ApplyWindowStyle(preferences.IsTransparencyEnabled, style));
     }
 
     private void ApplyWindowStyle(bool isTransparencyEnabled, WindowStyleMode style)
