@@ -10,6 +10,8 @@ using Prisarex.Weather.Helpers.Services;
 using Prisarex.Weather.Services;
 using Prisarex.Weather.Services.Localization;
 using WeatherServices;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
 [assembly: Avalonia.Headless.AvaloniaTestApplication(typeof(Prisarex.Weather.Tests.TestApp))]
 // One preferences file, one stand-in and one helper setting for all tests.
@@ -82,4 +84,14 @@ public static class Weather
         Dispatcher.UIThread.RunJobs();
         return condition();
     }
+}
+
+/// <summary>
+/// Runs the fatal-exception test last: its cleanup stops and disposes the program's host, which
+/// the views of the other tests read.
+/// </summary>
+public sealed class FatalLast : ITestCaseOrderer
+{
+    public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> testCases) where T : ITestCase =>
+        testCases.OrderBy(x => x.TestMethod.Method.Name.StartsWith("Fatal", StringComparison.Ordinal));
 }

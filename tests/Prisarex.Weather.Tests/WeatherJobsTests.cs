@@ -1,10 +1,17 @@
 using System.Net;
+using System.Reflection;
+using Avalonia;
+using Avalonia.VisualTree;
+using Avalonia.Media;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using LiveChartsCore.SkiaSharpView;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Prisarex.Weather.Helpers;
+using Prisarex.Weather.Helpers.Services;
+using Prisarex.Weather.Models;
+using Prisarex.Weather.Models.Implementation.Condition;
 using Prisarex.Weather.Models.Implementation;
 using Prisarex.Weather.Models.Implementation.Geocoding;
 using Prisarex.Weather.Models.Implementation.WeatherAlerts;
@@ -12,6 +19,7 @@ using Prisarex.Weather.Services;
 using Prisarex.Weather.Services.Api;
 using Prisarex.Weather.Stores;
 using Prisarex.Weather.ViewModels;
+using Prisarex.Weather.Views;
 using Prisarex.Weather.Widgets.AddLocationModal;
 
 namespace Prisarex.Weather.Tests;
@@ -20,6 +28,7 @@ namespace Prisarex.Weather.Tests;
 /// Each job of the Weather program through its own view models and stores as its DI container
 /// joins them, with the stand-in answering the helpers.
 /// </summary>
+[TestCaseOrderer("Prisarex.Weather.Tests.FatalLast", "Prisarex.Weather.Tests")]
 public class WeatherJobsTests
 {
     private static async Task<ServiceProvider> FilledContainerAsync()
@@ -170,7 +179,14 @@ public class WeatherJobsTests
 
         locations.ReorderHandler(1, 0);
         Assert.Same(other, preferences.Locations[0]);
-        await Task.CompletedTask;
+
+        locations.DeleteLocationCommand.Execute(current);
+        var confirm = container.GetRequiredService<DialogStore>().ModalDialog;
+        Assert.True(await Weather.WaitForAsync(() => confirm.IsOpen));
+        confirm.Buttons.Last().Command.Execute(null);
+        Assert.True(await Weather.WaitForAsync(() => preferences.Locations.Count == 1));
+        Assert.Same(other, Assert.Single(locations.LocationItems).Location);
+        Assert.False(locations.DeleteLocationCommand.CanExecute(other));
     }
 
     [AvaloniaFact]
@@ -243,6 +259,106 @@ public class WeatherJobsTests
         finally
         {
             await api.StopAsync(CancellationToken.None);
+        }
+    }
+
+    [AvaloniaFact]
+    public void Night_tint_covers_the_root_view_while_the_current_condition_is_night()
+    {
+        using var container = Weather.NewContainer();
+        var window = new MainWindowView { DataContext = container.GetRequiredService<RootViewModel>() };
+        window.Show();
+        var tint = window.GetVisualDescendants().OfType<Avalonia.Controls.Shapes.Rectangle>().Single(x => x.Fill is ISolidColorBrush { Color.A: 0x70 });
+
+        container.GetRequiredService<WeatherDataStore>().CurrentCondition = new CurrentCondition { IsDayTime = true };
+        Assert.False(tint.IsVisible);
+        container.GetRequiredService<WeatherDataStore>().CurrentCondition = new CurrentCondition { IsDayTime = false };
+        Assert.True(tint.IsVisible);
+        window.Close();
+    }
+
+    [AvaloniaFact]
+    public void Main_window_applies_the_window_style_through_the_transparency_setting()
+    {
+        using var container = Weather.NewContainer();
+        var preferences = container.GetRequiredService<PreferencesStore>();
+        var window = new MainWindowView { DataContext = container.GetRequiredService<RootViewModel>() };
+
+        Assert.Equal([WindowTransparencyLevel.None], window.TransparencyLevelHint);
+        foreach (var (style, first) in new[] { (WindowStyleMode.Acrylic, WindowTransparencyLevel.AcrylicBlur), (WindowStyleMode.Mica, WindowTransparencyLevel.Mica), (WindowStyleMode.Default, WindowTransparencyLevel.None) })
+        {
+            preferences.SetWindowStyleCommand.Execute(style);
+            Assert.Equal(first, window.TransparencyLevelHint[0]);
+            Assert.Equal(style != WindowStyleMode.Default, window.Background == Brushes.Transparent);
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task Failed_refresh_keeps_the_stale_data_and_backs_off_from_30_to_120_seconds()
+    {
+        using var container = await FilledContainerAsync();
+        var service = container.GetRequiredService<WeatherBackgroundService>();
+        var data = container.GetRequiredService<WeatherDataStore>();
+        var (hourly, condition) = (data.HourlyForecast, data.CurrentCondition);
+        int Field(string name) => Convert.ToInt32(typeof(WeatherBackgroundService).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(service));
+        var url = WeatherServiceSettings.ServicesUrl;
+        // Nothing listens there; the sun and moon must be fetched (not cached) for the cycle to fail.
+        WeatherServiceSettings.ServicesUrl = "http://127.0.0.1:9";
+        try
+        {
+            foreach (var (errors, backoff) in new[] { (1, 30), (2, 60), (3, 120), (4, 120) })
+            {
+                File.Delete(Path.Combine(ApplicationHelper.CacheDirectory, "sunrisesunset_cache.json"));
+                await service.TriggerRefreshAsync();
+                Assert.True(await Weather.WaitForAsync(() => Field("_consecutiveErrors") == errors));
+                Assert.Equal(backoff, Field("_backoffSeconds"));
+            }
+            Assert.Same(hourly, data.HourlyForecast);
+            Assert.Same(condition, data.CurrentCondition);
+        }
+        finally
+        {
+            WeatherServiceSettings.ServicesUrl = url;
+        }
+
+        await service.TriggerRefreshAsync();
+        Assert.True(await Weather.WaitForAsync(() => Field("_consecutiveErrors") == 0 && !ReferenceEquals(hourly, data.HourlyForecast)));
+    }
+
+    [AvaloniaFact]
+    public async Task Pollen_is_fetched_again_and_cached_for_a_new_current_location()
+    {
+        using var container = Weather.NewContainer();
+        var pollen = container.GetRequiredService<PollenViewModel>();
+        var preferences = container.GetRequiredService<PreferencesStore>();
+        var cache = Path.Combine(ApplicationHelper.CacheDirectory, "pollen_cache.json");
+        preferences.AtmosporeApiKey = Weather.PollenKey;
+        Assert.True(await Weather.WaitForAsync(() => pollen.IsDataAvailable && File.Exists(cache)));
+        Assert.Contains("\"39.4301,-77.80416\"", File.ReadAllText(cache));
+
+        preferences.CurrentLocation = new AddressLocationModel { City = "Berlin", Latitude = "52.52", Longitude = "13.405", Country = "DE", Key = "berlin" };
+
+        Assert.True(await Weather.WaitForAsync(() => File.Exists(cache) && File.ReadAllText(cache).Contains("\"52.52,13.405\"")));
+    }
+
+    [AvaloniaFact]
+    public void Fatal_exception_saves_the_preferences_and_writes_a_crash_file()
+    {
+        using var container = Weather.NewContainer();
+        var handler = typeof(App).GetMethod("OnUnhandledException", BindingFlags.Static | BindingFlags.NonPublic)!;
+        try
+        {
+            handler.Invoke(null, [null, new UnhandledExceptionEventArgs(new InvalidOperationException("fatal test fault"), true)]);
+
+            Assert.True(File.Exists(ApplicationHelper.PreferencesFile));
+            var crash = Assert.Single(Directory.GetFiles(ApplicationHelper.LogDirectory, "crash-*.txt"));
+            Assert.Contains("fatal test fault", File.ReadAllText(crash));
+        }
+        finally
+        {
+            File.Delete(ApplicationHelper.PreferencesFile);
+            foreach (var crash in Directory.GetFiles(ApplicationHelper.LogDirectory, "crash-*.txt"))
+                File.Delete(crash);
         }
     }
 }

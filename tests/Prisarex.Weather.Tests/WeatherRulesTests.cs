@@ -1,6 +1,9 @@
 using Prisarex.Weather.Configuration;
 using Prisarex.Weather.Helpers;
 using Prisarex.Weather.Models.Implementation;
+using Prisarex.Weather.Models.Implementation.SunMoon;
+using Prisarex.Weather.Services.Caching;
+using Microsoft.Extensions.Logging.Abstractions;
 
 namespace Prisarex.Weather.Tests;
 
@@ -55,6 +58,26 @@ public class WeatherRulesTests
         var config = ConditionWeightingConfigFactory.CreateForDistance(km);
         Assert.Equal(observationWeight, config.ObservationWeight);
         Assert.Equal(maxAgeMinutes, config.MaxObservationAgeMinutes);
+    }
+
+    [Theory]
+    [InlineData(0, "39.4301,-77.80416", true)]
+    [InlineData(0, "52.52,13.405", false)]
+    [InlineData(1, "39.4301,-77.80416", false)]
+    public void Sun_and_moon_cache_holds_one_place_for_one_day(int savedDaysAgo, string place, bool hit)
+    {
+        // The tests' settings folder is set before ApplicationHelper first reads it.
+        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Weather).TypeHandle);
+        var file = Path.Combine(ApplicationHelper.CacheDirectory, "sunrisesunset_cache.json");
+        new SunMoonCacheService("sunrisesunset_cache.json", NullLogger.Instance)
+            .TrySave(new SunMoonPoint(null) { Sunrise = "07:23:00", MoonPhase = "FULL_MOON" }, "39.4301,-77.80416");
+        var today = $"{DateTime.Today:yyyy-MM-dd}";
+        File.WriteAllText(file, File.ReadAllText(file).Replace(today, $"{DateTime.Today.AddDays(-savedDaysAgo):yyyy-MM-dd}"));
+
+        var loaded = new SunMoonCacheService("sunrisesunset_cache.json", NullLogger.Instance).TryLoad(place);
+
+        Assert.Equal(hit, loaded?.MoonPhase == "FULL_MOON" && loaded.Sunrise == "07:23:00");
+        Assert.Equal(hit, File.Exists(file));
     }
 
     private sealed class CultureScope : IDisposable
