@@ -4,6 +4,7 @@ using Avalonia;
 using Avalonia.VisualTree;
 using Avalonia.Media;
 using Avalonia.Controls;
+using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using LiveChartsCore.SkiaSharpView;
 using Microsoft.Extensions.DependencyInjection;
@@ -190,6 +191,29 @@ public class WeatherJobsTests
     }
 
     [AvaloniaFact]
+    public void Dragging_a_location_by_its_handle_reorders_the_saved_list()
+    {
+        using var container = Weather.NewContainer();
+        var martinsburg = new AddressLocationModel { City = "Martinsburg", Latitude = "39.4562", Longitude = "-77.9639", Key = "martinsburg" };
+        container.GetRequiredService<PreferencesStore>().Locations.Add(martinsburg);
+        var locations = container.GetRequiredService<LocationsViewModel>();
+        var window = new Window { Width = 1000, Height = 600, Content = new LocationsView { DataContext = locations } };
+        window.Show();
+        window.UpdateLayout();
+        var handles = window.GetVisualDescendants().OfType<Canvas>().Where(x => x.Name == "DragHandle")
+            .Select(x => x.TranslatePoint(new Point(12, 12), window)!.Value).ToArray();
+
+        window.MouseDown(handles[1], Avalonia.Input.MouseButton.Left);
+        foreach (var step in new[] { 0.25, 0.5, 0.75, 1.0 })
+            window.MouseMove(handles[1] + (handles[0] - handles[1]) * step, Avalonia.Input.RawInputModifiers.LeftMouseButton);
+        window.MouseUp(handles[0], Avalonia.Input.MouseButton.Left);
+
+        Assert.Same(martinsburg, locations.Preferences.Locations[0]);
+        Assert.Same(martinsburg, locations.LocationItems[0].Location);
+        window.Close();
+    }
+
+    [AvaloniaFact]
     public async Task Preferences_are_saved_to_preferences_json_and_read_back_at_the_next_start()
     {
         using var container = Weather.NewContainer();
@@ -198,6 +222,8 @@ public class WeatherJobsTests
         preferences.SetDistanceUnitCommand.Execute(DistanceUnits.Imperial);
         preferences.SelectedRefreshInterval = 30;
         preferences.Locations.Add(new AddressLocationModel { City = "Martinsburg", Key = "martinsburg" });
+        preferences.CurrentLocation = preferences.Locations[1];
+        preferences.SetWindowStyleCommand.Execute(WindowStyleMode.Mica);
 
         try
         {
@@ -208,6 +234,8 @@ public class WeatherJobsTests
             Assert.Equal(DistanceUnits.Imperial, restarted.SelectedDistanceUnit);
             Assert.Equal(30, restarted.SelectedRefreshInterval);
             Assert.Equal(["Shepherdstown", "Martinsburg"], restarted.Locations.Select(x => x.City));
+            Assert.Equal("Martinsburg", restarted.CurrentLocation?.City);
+            Assert.True(restarted.IsTransparencyEnabled);
         }
         finally
         {
