@@ -179,6 +179,7 @@ public class SystemTests
     [InlineData("ProductName", RegType.RegSz, "Windows 10 Pro")]
     [InlineData("SystemRoot", RegType.RegExpandSz, @"C:\Windows")]
     [InlineData("InstallDate", RegType.RegDword, "1673771400")]
+    [InlineData("Languages", RegType.RegMultiSz, "en-US, de-DE")]
     [InlineData("ProductName", RegType.RegDword, "Error retrieving value")]
     [InlineData("Missing", RegType.RegSz, "Error retrieving value")]
     public void GetRegistryValue_ReadsEachValueType(string name, RegType type, string expected)

@@ -122,6 +122,7 @@ internal static class Workstation
         machine.SetRegistryValue(Hklm, CurrentVersion, "ProductName", "Windows 10 Pro");
         machine.SetRegistryValue(Hklm, CurrentVersion, "SystemRoot", @"C:\Windows", expand: true);
         machine.SetRegistryValue(Hklm, CurrentVersion, "InstallDate", 1_673_771_400u);
+        machine.SetRegistryValue(Hklm, CurrentVersion, "Languages", new[] { "en-US", "de-DE" });
         machine.SetRegistryValue(Hklm, @"SYSTEM\CurrentControlSet\Control\ContentIndex\Language\English_US", "Locale", 1033u);
         machine.SetRegistryValue(Hklm, @"SYSTEM\CurrentControlSet\Control\ContentIndex\Language\French_Belgian", "Locale", 2060u);
 

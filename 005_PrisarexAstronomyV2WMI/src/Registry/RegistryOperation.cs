@@ -142,7 +142,7 @@ namespace Prisarex.AstronomyV2.WMI.Registry
 
                 case Enums.RegType.RegMultiSz:
                     ManagementBaseObject objValueMuliSz = registry.InvokeMethod("GetMultiStringValue", inParams, null);
-                    result = (objValueMuliSz != null && System.Convert.ToUInt32(objValueMuliSz["ReturnValue"]) == 0 ? objValueMuliSz["sValue"].ToString() : "Error retrieving value");
+                    result = (objValueMuliSz != null && System.Convert.ToUInt32(objValueMuliSz["ReturnValue"]) == 0 ? string.Join(", ", (string[])objValueMuliSz["sValue"]) : "Error retrieving value");
                     break;
 
                 case Enums.RegType.RegDword:

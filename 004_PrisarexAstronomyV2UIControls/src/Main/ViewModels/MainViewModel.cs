@@ -15,6 +15,7 @@ using Prisarex.AstronomyV2.UI.Controls.NetworkPerformance.Controllers;
 using Prisarex.AstronomyV2.UI.Helpers;
 using Prisarex.AstronomyV2.UI.Properties;
 using Prisarex.AstronomyV2.WMI;
+using Prisarex.AstronomyV2.WMI.Hardware;
 using Prisarex.AstronomyV2.WMI.OperatingSystem;
 using Prisarex.Extensions;
 using Prisarex.Extensions.MVVM.Models;
@@ -878,6 +879,12 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
                         if (_oSstatic.Version >= 5.2)
                         {
                             currentTest.IsTestPassed = true;
+                            // The tabs are built before any first pass, and the Performance tab's
+                            // per-CPU graphs and the Processes tab's CPU figures read this count,
+                            // so the connected machine's is read here as System Information does.
+                            var procInfoCollection = new ProcessorInfoCollection(_ms, _oSstatic.Version);
+                            procInfoCollection.Refresh();
+                            App.GlobalVars.LogicalProcessorCount = procInfoCollection.Data[0].LogicalProcessors * procInfoCollection.Data[0].Count;
                         }
                     }
                     onTestComplete();
