@@ -49,11 +49,9 @@ public static class AtmosporeHelper
         {
             Latitude = answer.Meta?.Location?.Lat,
             Longitude = answer.Meta?.Location?.Lon,
-            Units = answer.Meta?.Units,
             Days = answer.Data.Select(day => new PollenDailyEntry
             {
                 Date = DateOnly.TryParseExact(day.Date, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateOnly d) ? d : null,
-                OverallRisk = day.OverallRisk,
                 Species = (day.Species ?? []).Select(x => new PollenItem
                 {
                     Species = x.Key,

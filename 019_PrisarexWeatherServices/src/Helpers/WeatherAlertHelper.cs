@@ -57,8 +57,7 @@ public static class WeatherAlertHelper
             .Where(x => x is not null)
             .Select(x => new WeatherAlertItem
             {
-                Id = ServiceHttp.Text(x!["id"]),
-                Event = ServiceHttp.Text(x["event"]),
+                Event = ServiceHttp.Text(x!["event"]),
                 Headline = ServiceHttp.Text(x["headline"]),
                 Description = ServiceHttp.Text(x["description"]),
                 Instruction = ServiceHttp.Text(x["instruction"]),

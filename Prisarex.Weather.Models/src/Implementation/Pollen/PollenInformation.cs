@@ -7,10 +7,5 @@ public class PollenInformation
 {
     public double? Latitude { get; set; }
     public double? Longitude { get; set; }
-
-    /// <summary>
-    /// Concentration unit of every value, e.g. "grains/m3".
-    /// </summary>
-    public string? Units { get; set; }
     public List<PollenDailyEntry> Days { get; set; } = [];
 }

@@ -5,7 +5,6 @@ namespace Prisarex.Weather.Models.Implementation.WeatherAlerts;
 /// </summary>
 public class WeatherAlertItem
 {
-    public string? Id { get; set; }
     public string? Event { get; set; }
     public string? Headline { get; set; }
     public string? Description { get; set; }

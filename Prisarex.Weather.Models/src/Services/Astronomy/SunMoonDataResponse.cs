@@ -8,42 +8,12 @@ namespace Prisarex.Weather.Models.Services.Astronomy.Response;
 /// </summary>
 public class SunMoonDataResponse
 {
-    [JsonPropertyName("location")]
-    public SunMoonLocationResponse? Location { get; set; }
-
     [JsonPropertyName("astronomy")]
     public AstronomyResponse? Astronomy { get; set; }
 }
 
-public class SunMoonLocationResponse
-{
-    [JsonPropertyName("latitude")]
-    public string? Latitude { get; set; }
-
-    [JsonPropertyName("longitude")]
-    public string? Longitude { get; set; }
-}
-
 public class AstronomyResponse
 {
-    [JsonPropertyName("date")]
-    public string? Date { get; set; }
-
-    [JsonPropertyName("current_time")]
-    public string? CurrentTime { get; set; }
-
-    [JsonPropertyName("sunrise")]
-    public string? Sunrise { get; set; }
-
-    [JsonPropertyName("sunset")]
-    public string? Sunset { get; set; }
-
-    [JsonPropertyName("solar_noon")]
-    public string? SolarNoon { get; set; }
-
-    [JsonPropertyName("day_length")]
-    public string? DayLength { get; set; }
-
     [JsonPropertyName("moonrise")]
     public string? Moonrise { get; set; }
 

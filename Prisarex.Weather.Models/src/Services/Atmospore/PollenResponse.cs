@@ -18,12 +18,6 @@ public class PollenMetaResponse
 {
     [JsonPropertyName("location")]
     public PollenLocationResponse? Location { get; set; }
-
-    [JsonPropertyName("units")]
-    public string? Units { get; set; }
-
-    [JsonPropertyName("generated_at")]
-    public string? GeneratedAt { get; set; }
 }
 
 public class PollenLocationResponse
@@ -39,9 +33,6 @@ public class PollenEntryResponse
 {
     [JsonPropertyName("date")]
     public string? Date { get; set; }
-
-    [JsonPropertyName("overall_risk")]
-    public string? OverallRisk { get; set; }
 
     /// <summary>
     /// Keyed by species slug, e.g. "birch".

@@ -5,9 +5,6 @@ namespace Prisarex.Weather.Models.Services.WeatherAlert.Dwd;
 /// </summary>
 public class DwdWarningResponse
 {
-    public string? State { get; set; }
-    public string? StateShort { get; set; }
-    public int? Type { get; set; }
     public int? Level { get; set; }
     public long? Start { get; set; }
     public long? End { get; set; }
@@ -16,6 +13,4 @@ public class DwdWarningResponse
     public string? Headline { get; set; }
     public string? Description { get; set; }
     public string? Instruction { get; set; }
-    public int? AltitudeStart { get; set; }
-    public int? AltitudeEnd { get; set; }
 }
