@@ -208,7 +208,7 @@ namespace Prisarex.DontInterruptMe
 
 				// Focus locking pauses while Alt is down and Tab is pressed, and any other key
 				// event resumes it while Enabled is checked.
-				if ( ( EventHelper.GetKeyState( (Int32)VirtualKeyCode.VK_MENU ) != 0 ) && ( hookStruct.KeyCode == (UInt32)VirtualKeyCode.VK_TAB ) )
+				if ( ( ( EventHelper.GetKeyState( (Int32)VirtualKeyCode.VK_MENU ) & 0x8000 ) != 0 ) && ( hookStruct.KeyCode == (UInt32)VirtualKeyCode.VK_TAB ) )
 					_focusController?.Stop();
 				else if ( _isEnabled )
 					_focusController?.Start();
