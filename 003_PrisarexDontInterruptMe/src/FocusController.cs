@@ -46,6 +46,7 @@ namespace Prisarex.DontInterruptMe
 			_timer.Stop();
 			_timer.IsEnabled = false;
 			_isStarted       = false;
+			_currentHandle   = IntPtr.Zero;
 
 			// Stopping the timer alone would leave any earlier lock in place, so the lock is
 			// released explicitly.
