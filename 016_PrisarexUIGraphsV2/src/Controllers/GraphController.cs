@@ -49,8 +49,8 @@ namespace Prisarex.UI.Graphs.V2.Controllers
             // by numOfGraphs is never reached. Example: width 900, 3 graphs, margin 5 gives 280.
             if (width > 0 && numOfGraphs > 0)
             {
-                graph.SetWidth(((width / numOfGraphs) - (margin)));
-                graph.SetHeight((height / rows) - (margin));
+                graph.SetWidth(Math.Max(0.0, (width / numOfGraphs) - (margin)));
+                graph.SetHeight(Math.Max(0.0, (height / rows) - (margin)));
             }
 
             // Redraws even when the size was left unchanged.

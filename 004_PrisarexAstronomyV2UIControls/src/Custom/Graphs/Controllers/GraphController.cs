@@ -56,8 +56,8 @@ namespace Prisarex.AstronomyV2.UI.Controls.Custom.Graphs.Controllers
             // set width/height
             if (actWidth > 0 && numOfGraphs > 0)
             {
-                graph.Width = (actWidth / numOfGraphs) - amtToShrinkGraphWidth - graphMargins;
-                graph.Height = (actHeight / rowCount) - graphMargins;
+                graph.Width = Math.Max(0.0, (actWidth / numOfGraphs) - amtToShrinkGraphWidth - graphMargins);
+                graph.Height = Math.Max(0.0, (actHeight / rowCount) - graphMargins);
             }
 
             graph.UpdateUI();
