@@ -198,7 +198,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Custom.Graphs.Views
 
             _graphWithGrid = new GraphWithGridModel
             {
-                Graph = GraphController.BuildGraph(HeaderTitle, 0d, MaxYDefault, HorizontalCellCount, VerticalCellCount,
+                Graph = GraphController.BuildGraph(HeaderTitle, 0d, MaxY, HorizontalCellCount, VerticalCellCount,
                     Colors.Transparent, Colors.Green, 0.6d)
             };
             _graphWithGrid.Graph.Cursor = System.Windows.Input.Cursors.Hand;
@@ -260,13 +260,13 @@ namespace Prisarex.AstronomyV2.UI.Controls.Custom.Graphs.Views
         public void UpdateGraph(Action onUpdateComplete = null)
         {
 
-            // Redraws use the class defaults for cell counts, compression factor and margin, plus
+            // Redraws use the same cell counts, compression factor and margin as Build, plus
             // ScrollPadding. onUpdateComplete is passed through unchanged and may be null.
             GraphController.UpdateGraph(
                 graphGrid, _graphWithGrid.Graph,
-                1, 1, MaxRowCompressionFactorDefault,
-                HorizontalCellCountDefault, VerticalCellCountDefault,
-                GraphGridMarginDefault, ScrollPadding, onUpdateComplete);
+                1, 1, MaxRowCompressionFactor,
+                HorizontalCellCount, VerticalCellCount,
+                GraphMargin, ScrollPadding, onUpdateComplete);
         }
 
         private static void UpdateYAxisLabels(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -279,7 +279,8 @@ namespace Prisarex.AstronomyV2.UI.Controls.Custom.Graphs.Views
             obj._internalVM.MaxYValue = $@"{mxy:0.###}%";
             obj._internalVM.MedYValue = $@"{mxy/2:0.###}%";
             obj._internalVM.MinYValue = @"0%";
-            obj._graphWithGrid.Graph.MaxY = mxy;
+            if (obj._graphWithGrid != null)
+                obj._graphWithGrid.Graph.MaxY = mxy;
         }
 
         public void UpdateTooltipContent(string content)
