@@ -20,6 +20,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Custom.ThreadQueue.Controllers
         private int _repeatCounter;
         private readonly DispatcherTimer _checkQueueTimer;
         private bool _isAvailable;
+        private readonly object _countLock = new object();
         public List<ThreadQueueItem> Queue { get; set; }
         public int OpenProcessCount { get; internal set; }
 
@@ -89,7 +90,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Custom.ThreadQueue.Controllers
                 {
                     for (var i = 0; i < totalToProcess; i++)
                     {
-                        OpenProcessCount += 1;
+                        lock (_countLock) OpenProcessCount += 1;
                         // Items are taken from the front, so work starts in the order it was
                         // queued.
                         var work = Queue[0];
@@ -114,7 +115,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Custom.ThreadQueue.Controllers
                 currentThreadQueueItem.CallBack(result);
 
                 //decrement the open process count so that another thread from queue can be started
-                OpenProcessCount -= 1;
+                lock (_countLock) OpenProcessCount -= 1;
             };
             if (currentThreadQueueItem == null || currentThreadQueueItem.Work == null) return;
             //invoke passing the workdone that will call the callback
