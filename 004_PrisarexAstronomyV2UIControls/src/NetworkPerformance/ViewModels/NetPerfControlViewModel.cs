@@ -693,6 +693,8 @@ namespace Prisarex.AstronomyV2.UI.Controls.NetworkPerformance.ViewModels
                 returnValue = 90;
             else if (_maxDataPointYValue >= 90 && _maxDataPointYValue < 100)
                 returnValue = 100;
+            else if (_maxDataPointYValue >= 100)
+                returnValue = Math.Floor(_maxDataPointYValue / 10) * 10 + 10;
             return returnValue;
         }
 
