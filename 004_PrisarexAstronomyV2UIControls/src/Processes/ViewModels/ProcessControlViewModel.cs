@@ -1561,7 +1561,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Processes.ViewModels
                 // the menu from opening.
                 object dataContext = (e.OriginalSource as FrameworkElement).DataContext;
 
-                if (dataContext.GetType() == typeof(ProcessModel) && CurrentViewItem.IDProcess != 0)
+                if (dataContext.GetType() == typeof(ProcessModel) && ((ProcessModel)dataContext).IDProcess != 0)
                 {
                     CurrentViewItem = (ProcessModel)dataContext;
                     int procId = CurrentViewItem.IDProcess;
