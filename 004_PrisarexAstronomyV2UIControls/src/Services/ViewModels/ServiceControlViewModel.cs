@@ -313,8 +313,15 @@ namespace Prisarex.AstronomyV2.UI.Controls.Services.ViewModels
         {
             System.Threading.Thread refreshData = new System.Threading.Thread(() =>
             {
+            try
+            {
             System.Threading.Thread.Sleep(2000);
             RefreshServiceView(CurrentViewItem);
+            }
+            catch
+            {
+                //skip
+            }
             });
             refreshData.Start();
         }
@@ -344,8 +351,15 @@ namespace Prisarex.AstronomyV2.UI.Controls.Services.ViewModels
                         // service only after the stop thread has ended.
                         System.Threading.Thread restart = new System.Threading.Thread(() =>
                         {
+                            try
+                            {
                             CurrentViewItem.StateStyle = ServiceController.GetServiceStateStyle(Enums.ServiceStates.Stopped);
                             ServiceOperation.StopService(MScope, CurrentViewItem.DisplayName);
+                            }
+                            catch
+                            {
+                                //skip
+                            }
                         });
 
                         restart.Start();
@@ -377,6 +391,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Services.ViewModels
                 var obj = ((FrameworkElement)e.OriginalSource).DataContext;
                 if (obj.GetType() == typeof (ServiceModel))
                 {
+                    CurrentViewItem = (ServiceModel)obj;
                     MenuStateIconStyle = CurrentViewItem.StateStyle;
                     MenuStateHeaderText = "Currently: " + CurrentViewItem.StateTooltip;
                     ServiceInfoCollection serviceCollection=new ServiceInfoCollection(MScope, CurrentViewItem.DisplayName, ServiceGrouping.All);
@@ -411,6 +426,11 @@ namespace Prisarex.AstronomyV2.UI.Controls.Services.ViewModels
                                 if (service.AcceptPause == false)
                                 {
                                     MenuStatePauseVisibility = Visibility.Collapsed;
+                                    MenuStateResumeVisibility = Visibility.Collapsed;
+                                }
+                                else
+                                {
+                                    MenuStatePauseVisibility = Visibility.Visible;
                                     MenuStateResumeVisibility = Visibility.Collapsed;
                                 }
                                 MenuRelatedProcessIsEnabled = true;
