@@ -83,12 +83,11 @@ namespace Prisarex.AstronomyV2.UI.Controls.Sessions.ViewModels
                     // The title is only the local send time in parentheses with a leading space,
                     // for example " (short date at short time)".
                     string msgTitle = " (" + System.DateTime.Now.ToShortDateString() + " at " + System.DateTime.Now.ToShortTimeString()+")";
-                    // Falls back to the window station name when the session reports no client
-                    // name.
-                    string client = (!string.IsNullOrEmpty(CurrentView.ClientName) ? CurrentView.ClientName : CurrentView.WindowStationName);
+                    // Names the sending operator's own machine.
+                    string client = System.Environment.MachineName;
                     // The message text is trimmed and separated from the header line by a blank
                     // line.
-                    string msgBody = "Message from " + CurrentView.UserAccount + " (" + client + ")\n\n" + Message.Trim();
+                    string msgBody = "Message from " + System.Environment.UserName + " (" + client + ")\n\n" + Message.Trim();
                     session.MessageBox(msgBody, msgTitle, Cassia.RemoteMessageBoxIcon.Asterisk);
                     server.Close();
                 }
