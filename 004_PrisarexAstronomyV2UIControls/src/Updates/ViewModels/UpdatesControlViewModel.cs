@@ -87,7 +87,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Updates.ViewModels
                     {
                         //check to make sure the update is not already in the collection
                         var u = updateData[i];
-                        string name = u.HotFixID;
+                        string name = u.HotFixID == "File 1" ? u.ServicePackInEffect : u.HotFixID;
                         // Duplicates are found by exact HotFixID, and existing entries are never
                         // updated.
                         var test = PrimaryViewItems.Where(upd => upd.HotFixID == name).ToList();
@@ -209,8 +209,8 @@ namespace Prisarex.AstronomyV2.UI.Controls.Updates.ViewModels
                                     uvm.InstalledBy = "";    
                                 }
                                 PrimaryViewItems.Add(uvm);
+                                RecordCount += 1;
                             }
-                            RecordCount += 1;
                         }
                     }
                     catch
