@@ -57,6 +57,7 @@ public class SystemTests
 
         Assert.Equal((1, 8, 16, true, "64"), (p.Count, p.Cores, p.LogicalProcessors, p.IsHyperThreaded, p.Architecture));
         Assert.Equal("1 processor(s) (8 core(s) w/ HyperThreading)", HardwareOperation.GetProcessorCount(10.0, p));
+        Assert.Equal("0 processor(s) (0 core(s))", HardwareOperation.GetProcessorCount(5.1, new ProcessorInfo { Manufacturer = "GenuineIntel" }));
         Assert.Equal((2.9).ToString("0.00") + " GHz", HardwareOperation.GetProcessorSpeed(p.Speed - 4));
         Assert.Equal("800 MHz", HardwareOperation.GetProcessorSpeed(800));
     }

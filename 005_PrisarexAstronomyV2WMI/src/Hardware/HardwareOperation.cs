@@ -689,9 +689,9 @@ namespace Prisarex.AstronomyV2.WMI.Hardware
                 proc2 = procCores + @" core(s)";
                 // Integer division: Cores 2 over Count 1 gives 2, so for an Intel part the text
                 // becomes "1 processor(s) (2 core(s) (or 1 core(s) w/ HyperThreading))". Count
-                // must be non-zero here. Because this branch requires Intel, hyperThread always
+                // of zero skips the suffix. Because this branch requires Intel, hyperThread always
                 // holds "HyperThreading" at this point.
-                if (procCores / procCount == 2 && proc.Manufacturer.ToLower().IndexOf("intel") != -1)
+                if (procCount != 0 && procCores / procCount == 2 && proc.Manufacturer.ToLower().IndexOf("intel") != -1)
                 {
                     proc2 += @" (or " + procCount + @" core(s) w/ " + hyperThread + @")";
                 }
