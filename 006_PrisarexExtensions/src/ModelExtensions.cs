@@ -5,6 +5,7 @@ using System.Linq.Expressions;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Linq;
 using System.Collections;
+using System.Reflection;
 
 namespace Prisarex.Extensions
 {
@@ -14,14 +15,14 @@ namespace Prisarex.Extensions
         {
             switch (expression.NodeType)
             {
-                // Handles calls such as x.Items.Contains(v), taking the name from the first
-                // argument when it is a member access.
+                // Handles calls such as x.Items.Contains(v), taking the name from the instance, or
+                // else the first argument, when it is a member access.
                 case ExpressionType.Call:
                     var e = expression as MethodCallExpression;
 
                     if (e == null || !e.Arguments.Any()) return "";
 
-                    var memberExpression = e.Arguments.First() as MemberExpression;
+                    var memberExpression = (e.Object ?? e.Arguments.First()) as MemberExpression;
 
                     return memberExpression?.Member.Name ?? "";
                 // For a && b or a || b only the right operand is inspected, and only when it is a
@@ -143,19 +144,20 @@ namespace Prisarex.Extensions
                         continue;
                     }
 
+                    var index = 0;
                     foreach (var item in collection)
                     {
 
                         // Items without a usable constructor are reused by reference instead of
                         // copied.
-                        var newInstance = HasDefaultConstructor(item.GetType()) ? Activator.CreateInstance(item.GetType()) : item;
+                        var newInstance = item != null && HasDefaultConstructor(item.GetType()) ? Activator.CreateInstance(item.GetType(), BindingFlags.CreateInstance | BindingFlags.Public | BindingFlags.Instance | BindingFlags.OptionalParamBinding, null, new object[0], null) : item;
                         MapProperties(item, newInstance);
 
                         if (valueType.BaseType == typeof(Array))
                         {
-                            // IndexOf finds the first equal item, so repeated equal items in an
-                            // array all land in the same slot.
-                            newCollection[collection.IndexOf(item)] = newInstance;
+                            // Each item goes to the slot matching its position in the source
+                            // array.
+                            newCollection[index++] = newInstance;
                         }
                         else
                         {
@@ -164,10 +166,12 @@ namespace Prisarex.Extensions
                     }
 
                     currentProp.SetValue(destination, newCollection, null);
+                    continue;
                 }
                 else
                 {
-                    currentProp.SetValue(destination, value, null);
+                    var newValue = !valueType.IsValueType && valueType.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(valueType) : value;
+                    currentProp.SetValue(destination, newValue, null);
                 }
 
                 var childProperties = value.GetType().GetProperties();
@@ -180,9 +184,8 @@ namespace Prisarex.Extensions
                 var sourcePropertyInfo = source.GetType().GetProperty(currentProp.Name);
                 var destinationPropertyInfo = destination.GetType().GetProperty(currentProp.Name);
 
-                // The recursion receives the PropertyInfo objects themselves rather than the
-                // property values.
-                MapProperties(sourcePropertyInfo, destinationPropertyInfo);
+                // The recursion receives the property values so nested objects are mapped too.
+                MapProperties(sourcePropertyInfo?.GetValue(source, null), destinationPropertyInfo?.GetValue(destination, null));
             }
         }
 
@@ -245,8 +248,8 @@ namespace Prisarex.Extensions
 
         private static bool HasDefaultConstructor(Type type)
         {
-            // A constructor whose parameters are all optional also counts, though
-            // Activator.CreateInstance with no arguments may still fail for it.
+            // A constructor whose parameters are all optional also counts; the copy binds it with
+            // its default values.
             return (type.GetConstructor(Type.EmptyTypes) != null) ||
                    type.GetConstructors(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public)
                        .Any(x => x.GetParameters().All(p => p.IsOptional));
