@@ -48,16 +48,17 @@ namespace Prisarex.Extensions.Models
         {
             var propertyAInfo = a.GetType().GetPropertyExtended(propertyName);
             var valA = propertyAInfo.GetValue(a, null);
-            // A null on either side compares as equal, so null values keep no defined position.
-            if (valA == null) return 0;
 
             var propertyBInfo = b.GetType().GetPropertyExtended(propertyName);
             var valB = propertyBInfo.GetValue(b, null);
-            if (valB == null) return 0;
+            // Nulls compare equal to each other and sort before non-null values.
+            if (valA == null) return valB == null ? 0 : -1;
+            if (valB == null) return 1;
 
             // Looks up CompareTo with the declared property type; if there is none, all items
             // compare equal.
-            var compareToInfo = propertyAInfo.PropertyType.GetMethod("CompareTo", new[] { propertyAInfo.PropertyType });
+            var compareType = Nullable.GetUnderlyingType(propertyAInfo.PropertyType) ?? propertyAInfo.PropertyType;
+            var compareToInfo = compareType.GetMethod("CompareTo", new[] { compareType });
 
             if (compareToInfo == null) return 0;
 
