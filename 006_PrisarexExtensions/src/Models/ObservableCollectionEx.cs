@@ -49,14 +49,16 @@ namespace Prisarex.Extensions.Models
 
         public Task SortAsync(string propertyName, ListSortDirection direction)
         {
-            // Sort runs on a pool thread; notifications reach DispatcherObject subscribers through
+            // Sort runs on the calling thread; notifications reach DispatcherObject subscribers through
             // their own dispatcher below.
-            return Task.Run(() => this.Sort(propertyName, direction));
+            this.Sort(propertyName, direction);
+            return Task.FromResult<object>(null);
         }
 
         public Task SortAsync<TProperty>(Expression<Func<T, TProperty>> expression, ListSortDirection direction)
         {
-            return Task.Run(() => this.Sort(expression, direction));
+            this.Sort(expression, direction);
+            return Task.FromResult<object>(null);
         }
 
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
