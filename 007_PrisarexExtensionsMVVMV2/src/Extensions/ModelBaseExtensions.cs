@@ -21,10 +21,10 @@ public static class ModelBaseExtensions
     /// <param name="newValue">The new value to notify of.</param>
     /// <param name="onChanged">Additional action to execute on successfully notify the property as changed.</param>
     /// <param name="valueReference">The value reference to check against.</param>
-    public static void NotifyOfChange<T>(this T model,
+    public static void NotifyOfChange<T, TValue>(this T model,
         Expression<Func<T, object>> property,
-        T newValue,
-        ref T valueReference,
+        TValue newValue,
+        ref TValue valueReference,
         Action onChanged = null) where T : INotify
     {
         // The lambda is reduced to a property name, so a renamed property is caught at compile
