@@ -103,6 +103,16 @@ public class MvvmTests
         friend.Name = "Bob";
 
         Assert.Equal(2, calls);
+
+        // A second subscription hooks the collection once, and clearing unhooks it.
+        var raised = 0;
+        person.PropertyChanged += (_, e) => raised += e.PropertyName == "Friends" ? 1 : 0;
+        person.Subscribe("Friends", _ => { });
+        person.Friends.Add(new Person());
+        Assert.Equal(1, raised);
+        person.ClearSubscriptions();
+        person.Friends.Add(new Person());
+        Assert.Equal(1, raised);
     }
 
     [Fact]

@@ -107,11 +107,14 @@ public abstract class ModelBase : IModelBase, ISubscribe
 			if (ownerId is not null) notifyItems = notifyItems.Where(p => p.OwnerId.Equals(ownerId));
 
 			_subscriptions.RemoveRange(notifyItems);
+			if (!_subscriptions.Any(p => p.Name.Equals(propertyName)))
+				UnhookCollections(propertyName);
 
 			return;
 		}
 
 		_subscriptions.Clear();
+		UnhookCollections();
 	}
 
 	public void ClearSubscriptions<T>(Expression<Func<T?>> property, Guid? ownerId = null)
@@ -122,6 +125,7 @@ public abstract class ModelBase : IModelBase, ISubscribe
 	public void ClearSubscriptions()
 	{
 		_subscriptions.Clear();
+		UnhookCollections();
 	}
 
 	private void SubscribeCollection(PropertyInfo property)
@@ -135,7 +139,15 @@ public abstract class ModelBase : IModelBase, ISubscribe
 		if (value is not INotifyCollectionChanged enumerable)
 			return;
 
-		enumerable.CollectionChanged += (p, e) =>
+		if (_collectionHandlers.TryGetValue(property.Name, out var hooked))
+		{
+			if (ReferenceEquals(hooked.Collection, enumerable))
+				return;
+
+			hooked.Collection.CollectionChanged -= hooked.Handler;
+		}
+
+		NotifyCollectionChangedEventHandler handler = (p, e) =>
 		{
 			if (value is not IEnumerable enumeratedValue)
 				return;
@@ -149,6 +161,20 @@ public abstract class ModelBase : IModelBase, ISubscribe
 
 			void UpdateParent() => UpdateProperty(property.Name);
 		};
+
+		enumerable.CollectionChanged += handler;
+		_collectionHandlers[property.Name] = (enumerable, handler);
+	}
+
+	private void UnhookCollections(string? propertyName = null)
+	{
+		foreach (var key in _collectionHandlers.Keys
+			         .Where(k => propertyName is null || k == propertyName).ToArray())
+		{
+			var hooked = _collectionHandlers[key];
+			hooked.Collection.CollectionChanged -= hooked.Handler;
+			_collectionHandlers.Remove(key);
+		}
 	}
 
 	private static void SubscribeCollectionChildren(Type enumeratedType, ICollection? newItems, 
@@ -292,4 +318,7 @@ public abstract class ModelBase : IModelBase, ISubscribe
 	}
 
 	private readonly IList<ISubscriptionItem> _subscriptions;
+
+	private readonly Dictionary<string, (INotifyCollectionChanged Collection,
+		NotifyCollectionChangedEventHandler Handler)> _collectionHandlers = new();
 }
