@@ -153,6 +153,12 @@ public class MvvmTests
         person.ValidateAll();
 
         Assert.Empty(person.ValidationExceptionItems);
+        Assert.False(person.HasValidationErrors);
+
+        person.AddValidation("Name");
+        person.ValidateAll();
+        person.ClearValidation();
+        Assert.False(person.HasValidationErrors);
     }
 
     [Theory]

@@ -127,6 +127,8 @@ public abstract class ValidationModelBase : ModelBase, IValidation
             {
                 ValidationExceptionItems.Remove(x);
             });
+
+        HasValidationErrors = ValidationExceptionItems.Any();
     }
 
     /// <summary>
@@ -137,6 +139,7 @@ public abstract class ValidationModelBase : ModelBase, IValidation
         // The backing fields are cleared directly.
         _validations.Clear();
         _validationExceptionItems.Clear();
+        HasValidationErrors = false;
     }
 
     /// <summary>
