@@ -61,14 +61,15 @@ namespace Prisarex.Extensions
         {
             source.SynchCollection(updatedCollection.AsEnumerable());
 
-            if (!canSort) return;
+            if (!canSort || updatedCollection == null) return;
 
             // Each step moves the item wanted at newIndex into place; earlier positions are
             // already settled, so one pass orders the whole list when it holds only the updated
             // items.
-            for (var newIndex = 0; newIndex < updatedCollection.Count; newIndex++)
+            var candidates = updatedCollection.Distinct().ToArray();
+            for (var newIndex = 0; newIndex < candidates.Length; newIndex++)
             {
-                var oldIndex = source.IndexOf(updatedCollection[newIndex]);
+                var oldIndex = source.IndexOf(candidates[newIndex]);
 
                 if (oldIndex == newIndex) continue;
 

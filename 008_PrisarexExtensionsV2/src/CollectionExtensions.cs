@@ -129,14 +129,14 @@ public static class CollectionExtensions
         // already being present.
         source.SynchCollection(updatedCollection?.AsEnumerable());
 
-        if (!canSort)
+        if (!canSort || updatedCollection == null)
         {
             return;
         }
 
         // Reached only when canSort is true, and the synchronisation above has returned without
         // change if the list is null.
-        var candidates = updatedCollection.ToArray();
+        var candidates = updatedCollection.Distinct().ToArray();
 
         for (var updatedIndex = 0; updatedIndex < candidates.Length; updatedIndex++)
         {

@@ -71,6 +71,8 @@ public class ExtensionsTests
 
         source.SynchCollection(new List<int> { 3, 4, 1 }, canSort);
         source.SynchCollection((IList<int>?)null);
+        source.SynchCollection((IList<int>?)null, true);
+        source.SynchCollection(new List<int> { 3, 3, 4, 1 }, canSort);
 
         Assert.Equal(expected, source);
     }
