@@ -17,11 +17,11 @@ public static class ModelExtensions
         switch (expression.NodeType)
         {
             case ExpressionType.Call:
-                // Covers calls such as x.Items.Contains(v) by taking the first argument when it is
-                // a property access, and returns "" otherwise.
+                // Covers calls such as x.Items.Contains(v) by taking the instance, or else the first
+                // argument, when it is a property access, and returns "" otherwise.
                 return expression is not MethodCallExpression { Arguments.Count: > 0 } methodCallExpression
                     ? ""
-                    : methodCallExpression.Arguments.First() is MemberExpression argumentExpression
+                    : (methodCallExpression.Object ?? methodCallExpression.Arguments.First()) is MemberExpression argumentExpression
                         ? argumentExpression.Member.Name
                         : "";
             case ExpressionType.AndAlso:
@@ -175,22 +175,22 @@ public static class ModelExtensions
                     throw new ArgumentNullException(nameof(destinationCollection));
                 }
 
+                var index = 0;
                 foreach (var item in sourceCollection)
                 {
-                    var itemType = item.GetType();
+                    var itemType = item?.GetType();
                     // Items with a usable constructor are deep-copied into new instances, while
                     // others are shared by reference with the source.
-                    var destinationItem = HasDefaultConstructor(itemType)
-                                              ? Activator.CreateInstance(itemType)
+                    var destinationItem = itemType != null && HasDefaultConstructor(itemType)
+                                              ? CreateDefaultInstance(itemType)
                                               : item;
 
                     item.MapProperties(destinationItem!);
 
                     if (valueType.BaseType == typeof(Array))
                     {
-                        // IndexOf returns the first equal item, so equal duplicates land in the
-                        // same slot.
-                        destinationCollection[sourceCollection.IndexOf(item)] = destinationItem;
+                        // Items are written in source order, one slot per item.
+                        destinationCollection[index++] = destinationItem;
                     }
                     else
                     {
@@ -199,14 +199,14 @@ public static class ModelExtensions
                 }
 
                 propertyInfo.SetValue(destination, destinationCollection, null);
+                continue;
             }
             else
             {
-                propertyInfo.SetValue(destination, sourceValue, null);
+                propertyInfo.SetValue(destination, !valueType.IsValueType && valueType.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(valueType) : sourceValue, null);
             }
 
-            // Nested objects keep the source reference assigned above; the call below maps
-            // PropertyInfo metadata, not the values.
+            // Nested objects are mapped into the new instance assigned above.
             if (sourceValue.GetType().GetProperties().Length == 0)
             {
                 continue;
@@ -214,7 +214,7 @@ public static class ModelExtensions
 
             var sourcePropertyInfo = source.GetType().GetProperty(propertyInfo.Name);
             destinationPropertyInfo = destination.GetType().GetProperty(propertyInfo.Name);
-            sourcePropertyInfo.MapProperties(destinationPropertyInfo);
+            MapProperties(sourcePropertyInfo?.GetValue(source, null)!, destinationPropertyInfo?.GetValue(destination, null)!);
         }
     }
 
@@ -290,5 +290,13 @@ public static class ModelExtensions
         return type.GetConstructor(Type.EmptyTypes) != null ||
                type.GetConstructors(BindingFlags.Instance | BindingFlags.Public)
                    .Count(x => x.GetParameters().All(p => p.IsOptional)) > 0;
+    }
+
+    private static object CreateDefaultInstance(Type type)
+    {
+        var constructor = type.GetConstructor(Type.EmptyTypes) ??
+                          type.GetConstructors(BindingFlags.Instance | BindingFlags.Public)
+                              .First(x => x.GetParameters().All(p => p.IsOptional));
+        return constructor.Invoke(constructor.GetParameters().Select(_ => Type.Missing).ToArray());
     }
 }

@@ -26,6 +26,8 @@ public class ExtensionsTests
     {
         public string? Name { get; set; }
         public List<Item>? Items { get; set; }
+        public int[]? Counts { get; set; }
+        public Item? Inner { get; set; }
     }
 
     private class DerivedCollection : ObservableCollection<int>;
@@ -168,7 +170,7 @@ public class ExtensionsTests
     {
         { (Expression<Func<Item, List<int>>>)(x => x.Numbers), "Numbers" },
         { (Expression<Func<Item, object>>)(x => x.Value), "Value" },
-        { (Expression<Func<Item, bool>>)(x => x.Numbers.Contains(x.Value)), "Value" },
+        { (Expression<Func<Item, bool>>)(x => x.Numbers.Contains(x.Value)), "Numbers" },
         { (Expression<Func<Item, bool>>)(x => x.Value > 0 && x.Flag), "Flag" },
         { (Expression<Func<Item, object>>)(x => -x.Value), "" }
     };
@@ -195,7 +197,7 @@ public class ExtensionsTests
     [Fact]
     public void MapProperties_CopiesValues_AndCollectionsIntoNewInstances()
     {
-        var source = new Box { Name = "crate", Items = new List<Item> { new() { Value = 4 } } };
+        var source = new Box { Name = "crate", Items = new List<Item> { new() { Value = 4 } }, Counts = [5, 5], Inner = new() { Value = 6 } };
         var destination = new Box();
 
         source.MapProperties(destination);
@@ -204,6 +206,9 @@ public class ExtensionsTests
         Assert.NotSame(source.Items, destination.Items);
         Assert.NotSame(source.Items[0], destination.Items![0]);
         Assert.Equal(4, destination.Items[0].Value);
+        Assert.Equal(new[] { 5, 5 }, destination.Counts);
+        Assert.NotSame(source.Inner, destination.Inner);
+        Assert.Equal(6, destination.Inner!.Value);
     }
 
     [Fact]
