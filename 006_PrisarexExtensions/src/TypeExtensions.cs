@@ -31,9 +31,9 @@ namespace Prisarex.Extensions
 
         public static bool InheritsFrom(this Type type, Type targetType)
         {
-            // Matches by full type name through GetInterface, so this only detects interfaces,
-            // never base classes.
-            return type.GetInterface(targetType.ToString()) != null;
+            // Matches against the implemented interfaces, so this only detects interfaces, never
+            // base classes.
+            return Array.IndexOf(type.GetInterfaces(), targetType) >= 0;
         }
 
         public static Type GetInnerType(this IEnumerable list)

@@ -56,9 +56,9 @@ public static class TypeExtensions
     /// <returns><c>true</c> if [has instance of type] [the specified candidate]; otherwise, <c>false</c>.</returns>
     public static bool InheritsFrom(this Type type, Type targetType)
     {
-        // Matching is done by interface name, so only interfaces count, never base classes;
+        // Matching is done against the implemented interfaces, so only interfaces count, never base classes;
         // passing a class type gives false.
-        return type.GetInterface(targetType.ToString()) != null;
+        return Array.IndexOf(type.GetInterfaces(), targetType) >= 0;
     }
 
     /// <summary>

@@ -236,6 +236,7 @@ public class ExtensionsTests
     [Theory]
     [InlineData(typeof(List<int>), typeof(IEnumerable), true)]
     [InlineData(typeof(List<int>), typeof(object), false)]
+    [InlineData(typeof(List<int>), typeof(IEnumerable<int>), true)]
     [InlineData(typeof(int), typeof(IDisposable), false)]
     public void InheritsFrom_CountsInterfacesOnly(Type type, Type target, bool expected)
     {
