@@ -35,16 +35,16 @@ internal class CustomSortComparer<T> : ICustomSortComparer<T>
     {
         PropertyInfo propA = a.GetType().GetPropertyExtended(propertyName);
         object propValA = propA.GetValue(a, null);
-        // A null on either side counts as equal, so null values are left where they sit relative
-        // to their neighbours.
-        if (propValA == null) return 0;
-        
+        // A null value sorts before any non-null value, and two null values count as equal.
         object propValB = b.GetType().GetPropertyExtended(propertyName).GetValue(b, null);
-        if (propValB == null) return 0;
+        if (propValA == null) return propValB == null ? 0 : -1;
+        
+        if (propValB == null) return 1;
 
         // The lookup needs a CompareTo taking the property's own type; if the type has none, every
         // pair counts as equal and the order stays as it was.
-        MethodInfo methodCompareTo = propA.PropertyType.GetMethod("CompareTo", new[]{propA.PropertyType});
+        Type compareType = Nullable.GetUnderlyingType(propA.PropertyType) ?? propA.PropertyType;
+        MethodInfo methodCompareTo = compareType.GetMethod("CompareTo", new[]{compareType});
         if (methodCompareTo == null) return 0;
         
 
