@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using Prisarex.Extensions.V2;
@@ -46,20 +47,27 @@ public class ObservableCollectionEx<T> : ObservableCollection<T>, IObservableCol
 
     public Task SortAsync(string propertyName, ListSortDirection direction)
     {
-        // The sort runs on a thread-pool thread, so notifications raised while syncing go through
-        // the per-handler dispatch in OnCollectionChanged.
-        return Task.Run(() =>
+        // The sort runs on the caller's synchronization context when there is one; otherwise it runs
+        // on a thread-pool thread, and notifications go through the per-handler dispatch in OnCollectionChanged.
+        return Task.Factory.StartNew(() =>
         {
             Sort(propertyName, direction);
-        });
+        }, CancellationToken.None, TaskCreationOptions.DenyChildAttach, CallerScheduler());
     }
 
     public Task SortAsync<TProperty>(Expression<Func<T, TProperty>> expression, ListSortDirection direction)
     {
-        return Task.Run(() =>
+        return Task.Factory.StartNew(() =>
         {
             Sort(expression, direction);
-        });
+        }, CancellationToken.None, TaskCreationOptions.DenyChildAttach, CallerScheduler());
+    }
+
+    private static TaskScheduler CallerScheduler()
+    {
+        return SynchronizationContext.Current != null
+            ? TaskScheduler.FromCurrentSynchronizationContext()
+            : TaskScheduler.Default;
     }
 
 
