@@ -48,16 +48,16 @@ namespace Prisarex.Helpers.V2
                     {
                         if (IsList(prop))
                         {
-                            // Nested conversion happens only when the element type of the source
-                            // List<T> is itself generic; a list of plain objects is assigned as
-                            // the same list instance.
+                            // Nested conversion happens when the element types of the source and
+                            // destination lists differ; a list with the same element type is
+                            // assigned as the same list instance.
                             Type? sourcePropType = prop.PropertyType.GetGenericArguments()[0];
-                            if (sourcePropType.IsGenericType)
+                            Type? destPropType = destProp.PropertyType.IsGenericType ? destProp.PropertyType.GetGenericArguments()[0] : null;
+                            if (val is not null && destPropType is not null && destPropType != sourcePropType)
                             {
                                 MethodInfo? convertListMethod = typeof(CollectionHelper).GetMethod("Convert", BindingFlags.Static | BindingFlags.Public);
                                 if (convertListMethod is not null)
                                 {
-                                    Type? destPropType = destProp.PropertyType.GetGenericArguments()[0];
                                     // Reflection reaches the generic Convert so the element types
                                     // known only at run time can be supplied.
                                     value = convertListMethod.MakeGenericMethod(sourcePropType, destPropType).Invoke(null, new[] { val });

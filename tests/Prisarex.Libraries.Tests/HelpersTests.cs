@@ -9,6 +9,7 @@ public class HelpersTests
         public string? Name { get; set; }
         public int Age { get; set; }
         public List<string>? Tags { get; set; }
+        public List<Source>? Children { get; set; }
     }
 
     private class Target
@@ -16,6 +17,7 @@ public class HelpersTests
         public string? Name { get; set; }
         public string? Age { get; set; }
         public List<string>? Tags { get; set; }
+        public List<Target>? Children { get; set; }
     }
 
     private static DateTime D(int year, int month, int day) => new(year, month, day);
@@ -23,13 +25,14 @@ public class HelpersTests
     [Fact]
     public void Convert_CopiesPropertiesByName_SkippingTypesThatDoNotFit()
     {
-        var source = new Source { Name = "Ada", Age = 36, Tags = new List<string> { "x" } };
+        var source = new Source { Name = "Ada", Age = 36, Tags = new List<string> { "x" }, Children = [new Source { Name = "Bo" }] };
 
         var target = new[] { source }.Convert<Source, Target>().Single();
 
         Assert.Equal("Ada", target.Name);
         Assert.Null(target.Age);
         Assert.Same(source.Tags, target.Tags);
+        Assert.Equal("Bo", Assert.Single(target.Children!).Name);
     }
 
     [Theory]
