@@ -190,8 +190,8 @@ namespace Prisarex.Helpers.V2
         {
             var validDates = new List<DateTime>();
             // This is built before the argument checks, so a day beyond the month's length throws
-            // even for inputs that would return empty; the first date may fall before startDate
-            // and is still included.
+            // even for inputs that would return empty; a first date that falls before startDate
+            // is skipped.
             var tempStartDate = new DateTime(startDate.Year, startDate.Month, dayOfMonth);
 
             if (startDate == default(DateTime) || endDate == default(DateTime) || endDate < startDate)
@@ -199,10 +199,13 @@ namespace Prisarex.Helpers.V2
 
             while (endDate.Subtract(tempStartDate).TotalDays >= 0)
             {
-                validDates.Add(tempStartDate);
-                // AddMonths clamps to the month's last day and the clamped day carries forward:
-                // starting January 31 monthly gives February 28, then March 28.
+                if (tempStartDate >= startDate.Date)
+                    validDates.Add(tempStartDate);
+                // AddMonths clamps to the month's last day; the requested day is restored when the
+                // month allows it: starting January 31 monthly gives February 28, then March 31.
                 tempStartDate = tempStartDate.AddMonths(numberOfMonths);
+                tempStartDate = new DateTime(tempStartDate.Year, tempStartDate.Month,
+                    Math.Min(dayOfMonth, DateTime.DaysInMonth(tempStartDate.Year, tempStartDate.Month)));
             }
 
             return validDates.ToArray();
@@ -221,7 +224,7 @@ namespace Prisarex.Helpers.V2
                                                             int numberOfOccurrences = 1, int maximumYearsAllowed = 10) {
             var validDates = new List<DateTime>();
             // Same construction as the range version; a day too large for the start month throws,
-            // and a date earlier than startDate may be the first occurrence.
+            // and a date earlier than startDate is skipped.
             var tempStartDate = new DateTime(startDate.Year, startDate.Month, dayOfMonth);
 
             if (startDate == default(DateTime) || validDates.Count >= numberOfOccurrences)
@@ -230,8 +233,11 @@ namespace Prisarex.Helpers.V2
             DateTime maxAllowableDate = startDate.AddYears(maximumYearsAllowed);
             while ((validDates.Count < numberOfOccurrences) && (maxAllowableDate >= tempStartDate))
             {
-                validDates.Add(tempStartDate);
+                if (tempStartDate >= startDate.Date)
+                    validDates.Add(tempStartDate);
                 tempStartDate = tempStartDate.AddMonths(numberOfMonths);
+                tempStartDate = new DateTime(tempStartDate.Year, tempStartDate.Month,
+                    Math.Min(dayOfMonth, DateTime.DaysInMonth(tempStartDate.Year, tempStartDate.Month)));
             }
 
             return validDates.ToArray();
@@ -262,7 +268,8 @@ namespace Prisarex.Helpers.V2
 
             while (endDate.Subtract(tempStartDate).TotalDays >= 0)
             {
-                validDates.Add(tempStartDate);
+                if (tempStartDate >= startDate.Date)
+                    validDates.Add(tempStartDate);
                 tempStartDate = tempStartDate.AddYears(numberOfYears);
             }
 
@@ -283,7 +290,7 @@ namespace Prisarex.Helpers.V2
                                                             int numberOfOccurrences = 1, int maximumYearsAllowed = 10)
         {
             var validDates = new List<DateTime>();
-            // The first occurrence takes startDate's year, so it may precede startDate itself.
+            // The first occurrence takes startDate's year; one that precedes startDate is skipped.
             var tempStartDate = new DateTime(startDate.Year, month, day);
 
             if (startDate == default(DateTime) || validDates.Count >= numberOfOccurrences)
@@ -292,7 +299,8 @@ namespace Prisarex.Helpers.V2
             DateTime maxAllowableDate = startDate.AddYears(maximumYearsAllowed);
             while ((validDates.Count < numberOfOccurrences) && (maxAllowableDate >= tempStartDate))
             {
-                validDates.Add(tempStartDate);
+                if (tempStartDate >= startDate.Date)
+                    validDates.Add(tempStartDate);
                 tempStartDate = tempStartDate.AddYears(numberOfYears);
             }
         

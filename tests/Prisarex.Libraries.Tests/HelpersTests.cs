@@ -120,11 +120,11 @@ public class HelpersTests
     }
 
     [Fact]
-    public void GetValidMonths_CarryAClampedDayForward()
+    public void GetValidMonths_KeepTheRequestedDayAfterAShortMonth()
     {
-        Assert.Equal(new[] { D(2024, 1, 31), D(2024, 2, 29), D(2024, 3, 29), D(2024, 4, 29) },
+        Assert.Equal(new[] { D(2024, 1, 31), D(2024, 2, 29), D(2024, 3, 31), D(2024, 4, 30) },
             ScheduleHelper.GetValidMonthsBySchedule(D(2024, 1, 15), D(2024, 4, 30), 1, 31));
-        Assert.Equal(new[] { D(2024, 1, 10), D(2024, 3, 10), D(2024, 5, 10) },
+        Assert.Equal(new[] { D(2024, 3, 10), D(2024, 5, 10), D(2024, 7, 10) },
             ScheduleHelper.GetValidMonthsByOccurrence(D(2024, 1, 15), 2, 10, 3));
         Assert.Throws<ArgumentOutOfRangeException>(() => ScheduleHelper.GetValidMonthsBySchedule(D(2024, 2, 1), D(2024, 4, 30), 1, 31));
     }
@@ -132,9 +132,9 @@ public class HelpersTests
     [Fact]
     public void GetValidYears_MoveALeapDayToTheTwentyEighth()
     {
-        Assert.Equal(new[] { D(2024, 2, 29), D(2025, 2, 28), D(2026, 2, 28) },
+        Assert.Equal(new[] { D(2025, 2, 28), D(2026, 2, 28) },
             ScheduleHelper.GetValidYearsBySchedule(D(2024, 6, 1), D(2026, 12, 31), 1, 2, 29));
-        Assert.Equal(new[] { D(2024, 3, 1), D(2026, 3, 1) },
+        Assert.Equal(new[] { D(2026, 3, 1), D(2028, 3, 1) },
             ScheduleHelper.GetValidYearsByOccurrence(D(2024, 6, 1), 2, 3, 1, 2));
         Assert.Throws<ArgumentOutOfRangeException>(() => ScheduleHelper.GetValidYearsByOccurrence(D(2023, 6, 1), 1, 2, 29));
     }
