@@ -65,7 +65,12 @@ namespace Prisarex.NativeMethods.TerminalServices
         /// <summary>
         /// Flags are the WtsShutdownFlags or ShutdownType bits, widened to long.
         /// </summary>
-        [DllImport("wtsapi32.dll", SetLastError = true)]
-        public static extern int WTSShutdownSystem(IntPtr serverHandle, long flags);
+        public static int WTSShutdownSystem(IntPtr serverHandle, long flags)
+        {
+            return WTSShutdownSystemNative(serverHandle, unchecked((uint)flags));
+        }
+
+        [DllImport("wtsapi32.dll", EntryPoint = "WTSShutdownSystem", SetLastError = true)]
+        private static extern int WTSShutdownSystemNative(IntPtr serverHandle, uint flags);
     }
 }
