@@ -161,10 +161,9 @@ namespace Prisarex.UI.Controls
             // only inside contentPresenter.
             Content = grid;
 
-            // Applies the hidden state explicitly, because IsBusy changes before this point were
-            // skipped while the parts were null; an IsBusy of true set earlier is not replayed
-            // here.
-            SetBusyStatus(false);
+            // Applies the current IsBusy explicitly, because IsBusy changes before this point were
+            // skipped while the parts were null.
+            SetBusyStatus(IsBusy);
         }
 
 
