@@ -32,7 +32,7 @@ namespace Prisarex.UI.Controls
                 return;
             }
 
-            if (e.Key != Key.Tab)
+            if (e.Key != Key.Tab || (Keyboard.Modifiers & ModifierKeys.Shift) == ModifierKeys.Shift)
             {
                 return;
             }
