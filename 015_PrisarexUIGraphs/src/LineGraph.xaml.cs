@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -256,7 +257,7 @@ namespace Prisarex.UI.Graphs
                     }
                     var point = DataMaps[j].DataPoints[i];
                     CSVBuilder.Append(point.Xvalue + ",");
-                    CSVBuilder.Append(point.Yvalue + ",");
+                    CSVBuilder.Append(Convert.ToString(point.Yvalue, CultureInfo.InvariantCulture) + ",");
                 }
                 CSVBuilder.Append("\n");
             }

@@ -548,7 +548,7 @@ namespace Prisarex.UI.Graphs.V2.Views
 
                     var p = point.DataPoints[i];
                     csv.Append($"{p.Xvalue},");
-                    csv.Append($"{p.Yvalue},");
+                    csv.Append(FormattableString.Invariant($"{p.Yvalue},"));
                 }
 
                 csv.Append("\n");
