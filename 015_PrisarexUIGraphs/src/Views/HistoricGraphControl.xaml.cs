@@ -321,7 +321,7 @@ namespace Prisarex.UI.Graphs.Views
             // Graph
             _graph = GraphController.BuildGraph(
                 HeaderTitle,
-                0, HistoricGraphControl.MaxYDefault,
+                0, MaxY,
                 HorizontalCellCount,
                 VerticalCellCount,
                 Colors.Transparent,
@@ -329,6 +329,7 @@ namespace Prisarex.UI.Graphs.Views
                 CanFillGraph
                 );
             _graph.DataMaps = DataMaps;
+            _graph.ToolTipText = ToolTipText;
             // FindResource throws if no resource named "ToolTipTextBlockStyle" is found. It also
             // needs Application.Current to be set.
             _graph.ToolTipTextBlockStyle = Application.Current.FindResource("ToolTipTextBlockStyle") as Style;
@@ -345,8 +346,8 @@ namespace Prisarex.UI.Graphs.Views
 
             GraphContainer.Children.Add(_grid);
 
-            // This first pass uses the container's full width and GraphMargin. UpdateGraph instead
-            // subtracts ScrollPadding and passes GraphMarginDefault.
+            // This first pass uses the container's full width; UpdateGraph also subtracts
+            // ScrollPadding.
             var width = GraphContainer.ActualWidth;
             var height = GraphContainer.ActualHeight;
 
@@ -431,7 +432,7 @@ namespace Prisarex.UI.Graphs.Views
                 _graph, 1, 1, MaxRowCompressionFactor,
                 HorizontalCellCount,
                 VerticalCellCount,
-                GraphMarginDefault,
+                GraphMargin,
                 allowAliasing,
                 onUpdateComplete
                 );
