@@ -266,6 +266,7 @@ namespace Prisarex.UI.Graphs.V2.Views
             }
             catch
             {
+                _canUpdate = true;
 
             }       
         }
