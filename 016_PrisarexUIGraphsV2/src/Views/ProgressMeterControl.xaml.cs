@@ -103,7 +103,8 @@ namespace Prisarex.UI.Graphs.V2.Views
             // rows or columns, so all bars share its single cell and overlap.
             foreach (var progressMeter in ProgressMeters)
             {
-                ProgressBarGrid.Children.Add(progressMeter);
+                if (!ProgressBarGrid.Children.Contains(progressMeter))
+                    ProgressBarGrid.Children.Add(progressMeter);
             }
 
             _isLoaded = true;
@@ -153,9 +154,9 @@ namespace Prisarex.UI.Graphs.V2.Views
             if (meter == null)
                 return;
 
-            // Infinite values are dropped because RangeBase rejects them for Value. Finite values
+            // Infinite and NaN values are dropped because RangeBase rejects them for Value. Finite values
             // outside Minimum to Maximum (0 to 100 by default) are coerced into that range.
-            if (double.IsInfinity(value))
+            if (double.IsInfinity(value) || double.IsNaN(value))
                 return;
 
             meter.Value = value;

@@ -94,6 +94,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.Custom.Graphs.Views
                 // fetch control
                 var pm = meters[0].Item2;
                 // assign value
+                if (double.IsNaN(value) || double.IsInfinity(value)) return;
                 pm.Value = value;
             }
         }
