@@ -256,11 +256,12 @@ namespace Prisarex.UI.Graphs.V2.Views
             _model.VisibilityYaxis = visibilityYaxis;
 
             // Build the components of the control
-            _graph = GraphController.BuildGraph(HeaderTitle, 0, MaxYDefault, HorizontalCellCount, VerticalCellCount,
+            _graph = GraphController.BuildGraph(HeaderTitle, 0, MaxY, HorizontalCellCount, VerticalCellCount,
                 System.Windows.Media.Colors.Transparent, System.Windows.Media.Color.FromArgb(100, 0, 128, 0),
                 CanFillGraph);
 
             _graph.DataMaps = DataMaps;
+            _graph.ToolTipText = ToolTipText;
             // FindResource throws when no resource with this key exists. The "as" cast gives null
             // if the resource is not a Style.
             _graph.ToolTipTextBlockStyle = Application.Current.FindResource("ToolTipTextBlockStyle") as Style;
@@ -323,7 +324,7 @@ namespace Prisarex.UI.Graphs.V2.Views
             var height = Math.Ceiling(GraphContainer.ActualHeight);
 
             GraphController.UpdateGraph(width, height, _graph, 1, 1, MaxRowCompressionFactor, HorizontalCellCount,
-                VerticalCellCount, 2, allowAliasing, onUpdateComplete);
+                VerticalCellCount, GraphMargin, allowAliasing, onUpdateComplete);
         }
 
         /// <summary>
