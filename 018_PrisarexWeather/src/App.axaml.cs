@@ -201,6 +201,11 @@ public class App : Application
 			// Falls back to the console because the logger may be the part that failed.
 			Console.WriteLine($"Cleanup failed: {cleanupEx}");
 		}
+
+		// The host, mutex and logger are gone, so the process ends here rather than running on; a
+		// fatal exception is left to the runtime, which ends the process itself.
+		if (!isFatal)
+			Environment.Exit(1);
 	}
 
 	private static void SavePreferences()
