@@ -227,7 +227,16 @@ public class ItemsControlDragDropBehavior : Behavior<ItemsControl>
         // After reorder, find and reapply drag effects to the moved item's new container
         IEnumerable<Control> containers = this.AssociatedObject.GetRealizedContainers();
 
+        Control? previousContainer = this._draggedContainer;
         this._draggedContainer = containers.FirstOrDefault(c => c.DataContext == this._draggedItem);
+
+        if (previousContainer is not null && previousContainer != this._draggedContainer)
+        {
+            SetIsDragging(previousContainer, value: false);
+            previousContainer.Opacity = 1.0;
+            previousContainer.RenderTransform = null;
+            previousContainer.ZIndex = 0;
+        }
 
         this.DragContainer();
     }
