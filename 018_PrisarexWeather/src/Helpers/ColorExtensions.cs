@@ -90,7 +90,7 @@ public static class ColorExtensions
             startPoint,
             endPoint,
             stops,
-            SKColorSpace.CreateSrgbLinear(),
+            SKColorSpace.CreateSrgb(),
             offsets,
             SKShaderTileMode.Clamp
         );
