@@ -283,6 +283,7 @@ public class WeatherJobsTests
             Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/api/location?query=Nowhereville&country=USA")).StatusCode);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/location?query=Martinsburg&country=USA")).StatusCode);
             Assert.Equal("Martinsburg", preferences.CurrentLocation?.City);
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/api/location?query=Shepherdstown")).StatusCode);
         }
         finally
         {

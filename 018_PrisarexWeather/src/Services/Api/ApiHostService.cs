@@ -152,7 +152,7 @@ public class ApiHostService : IHostedService
         });
 
         // Location update endpoint
-        app.MapGet("/api/location", [SuppressMessage("Style", "IDE0039:Use local function", Justification = "<Pending>")] async (string query, string country) =>
+        app.MapGet("/api/location", [SuppressMessage("Style", "IDE0039:Use local function", Justification = "<Pending>")] async (string query, string? country) =>
         {
             try
             {
