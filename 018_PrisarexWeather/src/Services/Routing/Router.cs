@@ -103,7 +103,10 @@ public sealed class Router : ModelBase, IRouter, IDisposable
 		{
 			ActivatableViewModelBase oldest = _entries[0];
 			_entries.RemoveAt(0);
-			DisposeViewModel(oldest);
+			if (!_entries.Exists(e => ReferenceEquals(e, oldest)))
+			{
+				DisposeViewModel(oldest);
+			}
 			_logger?.NavigationHistoryExceeded(4204, MaxHistory);
 		}
 
@@ -144,10 +147,13 @@ public sealed class Router : ModelBase, IRouter, IDisposable
 			return;
 		}
 
-		// The popped screen is disposed before Current moves back.
+		// The popped screen, unless still in history, is disposed before Current moves back.
 		ActivatableViewModelBase removed = _entries[^1];
 		_entries.RemoveAt(_entries.Count - 1);
-		DisposeViewModel(removed);
+		if (!_entries.Exists(e => ReferenceEquals(e, removed)))
+		{
+			DisposeViewModel(removed);
+		}
 
 		ActivatableViewModelBase? previous = Current;
 		// CanGoBack required two or more entries, so at least one remains here.
