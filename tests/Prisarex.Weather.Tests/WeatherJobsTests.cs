@@ -7,6 +7,7 @@ using Avalonia.Controls;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using LiveChartsCore.SkiaSharpView;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Prisarex.Weather.Helpers;
@@ -22,6 +23,7 @@ using Prisarex.Weather.Stores;
 using Prisarex.Weather.ViewModels;
 using Prisarex.Weather.Views;
 using Prisarex.Weather.Widgets.AddLocationModal;
+using WeatherServices;
 
 namespace Prisarex.Weather.Tests;
 
@@ -352,6 +354,30 @@ public class WeatherJobsTests
 
         await service.TriggerRefreshAsync();
         Assert.True(await Weather.WaitForAsync(() => Field("_consecutiveErrors") == 0 && !ReferenceEquals(hourly, data.HourlyForecast)));
+    }
+
+    [AvaloniaFact]
+    public async Task Refresh_keeps_the_fetched_forecast_when_only_the_sun_times_fail()
+    {
+        var failing = WeatherServicesApp.Create(["--urls", "http://127.0.0.1:0", "--PollenKeys", Weather.PollenKey]);
+        failing.Use(async (context, next) => { if (context.Request.Path == "/json") context.Response.StatusCode = 503; else await next(); });
+        await failing.StartAsync();
+        var url = WeatherServiceSettings.ServicesUrl;
+        WeatherServiceSettings.ServicesUrl = failing.Urls.First();
+        try
+        {
+            using var container = Weather.NewContainer();
+            File.Delete(Path.Combine(ApplicationHelper.CacheDirectory, "sunrisesunset_cache.json"));
+            await container.GetRequiredService<WeatherBackgroundService>().TriggerRefreshAsync();
+            var data = container.GetRequiredService<WeatherDataStore>();
+            Assert.True(await Weather.WaitForAsync(() => data.HourlyForecast is { Length: > 0 }));
+            Assert.Null(data.SunMoonPoint);
+        }
+        finally
+        {
+            WeatherServiceSettings.ServicesUrl = url;
+            await failing.StopAsync();
+        }
     }
 
     [AvaloniaFact]

@@ -282,7 +282,9 @@ public class WeatherBackgroundService : BackgroundService
             SunMoonPoint? cachedSunriseSunset = _sunMoonCacheService.TryLoad(locationKey);
             // The null-forgiving operator only silences the compiler; a null cache entry is still
             // passed and selects the network path.
-            var sunriseSunsetTask = BuildSunriseSunsetTaskAsync(latitude, longitude, cachedSunriseSunset!, timeoutCts.Token).AsTask();
+            var sunriseSunsetTask = WrapTaskWithErrorHandlingAsync<SunMoonPoint>(() =>
+                BuildSunriseSunsetTaskAsync(latitude, longitude, cachedSunriseSunset!, timeoutCtsDelegate.Token).AsTask()!,
+                "Sunrise/Sunset", timeoutCtsDelegate.Token);
 
             // Wait for all tasks
             await Task.WhenAll(
@@ -311,10 +313,20 @@ public class WeatherBackgroundService : BackgroundService
 
                 // Must run after the four assignments above, because GetCurrentCondition reads the
                 // store, not the local results; reordering would resolve against the previous
-                // cycle's data.
-                _weatherDataStore.CurrentCondition = GetCurrentCondition() ?? _weatherDataStore.CurrentCondition;
+                // cycle's data. Without this cycle's time zone it would only rebuild the stale data
+                // against the machine clock, so the previous condition is kept.
+                _weatherDataStore.CurrentCondition = (hasTimeZoneData ? GetCurrentCondition() : null) ?? _weatherDataStore.CurrentCondition;
 
                 _weatherDataStore.HourlyAirQualityPoints = hourlyAirQualityPoints ?? _weatherDataStore.HourlyAirQualityPoints;
+
+                // A failed sun/moon fetch keeps the data above but still fails the cycle, so the
+                // backoff applies as before.
+                if (sunMoonResult is null)
+                {
+                    _consecutiveErrors++;
+                    UpdateBackoff();
+                    return;
+                }
 
                 // Save new sunrise/sunset data with location key for per-location caching
                 _sunMoonCacheService.TrySave(sunMoonResult, locationKey);
