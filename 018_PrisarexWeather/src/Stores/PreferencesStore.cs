@@ -530,7 +530,7 @@ public class PreferencesStore : ModelBase, IDisposable
             if (IsEditingAtmosporeKey)
             {
                 // Save mode — validate then exit edit mode
-                var valid = await AtmosporeHelper.TestApiKeyAsync(AtmosporeApiKey, null).ConfigureAwait(false);
+                var valid = await AtmosporeHelper.TestApiKeyAsync(AtmosporeApiKey, null).ConfigureAwait(true);
                 IsAtmosporeKeyValid = valid;
                 // Edit mode closes whether or not the key passed the test. The entered key is kept
                 // either way, and only IsAtmosporeKeyValid records the result.
