@@ -132,6 +132,11 @@ public class WeatherJobsTests
         Assert.Equal(2, humidity.DailySeries.Length);
         Assert.NotNull(humidity.SmsiTile);
         Assert.NotEmpty(humidity.HourlyYAxes);
+
+        // A point with no date and an hour with no humidity are left out, not a failed update.
+        var now = TimeService.Instance.LocationNow;
+        container.GetRequiredService<WeatherDataStore>().HourlyForecast = [new() { DateObject = now.Date.AddHours(now.Hour) }, new()];
+        Assert.False(humidity.ShowHourlyGraph);
     }
 
     [AvaloniaFact]

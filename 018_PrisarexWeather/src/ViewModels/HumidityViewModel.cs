@@ -158,10 +158,10 @@ public class HumidityViewModel : ForecastGraphViewModelBase
         DateTime now = TimeService.Instance.LocationNow;
         DateTime todayDate = now.Date;
 
-        // Filtering dereferences DateObject!.Value, so any hourly point with a null DateObject
-        // throws here. The chart methods filter those points out instead.
+        // Points with a null DateObject never match today's date and are left out here, as the
+        // chart methods filter those points out too.
         HourlyForecastPoint[] todayHourly = _hourlyForecast
-            .Where(x => x.DateObject!.Value.Date == todayDate)
+            .Where(x => x.DateObject?.Date == todayDate)
             .ToArray();
 
         double?[] todayRh = todayHourly.Select(b => b.RelativeHumidity).ToArray();
@@ -238,10 +238,10 @@ public class HumidityViewModel : ForecastGraphViewModelBase
             .Select(x => new DateTimePoint(x.DateObject!.Value, x.RelativeHumidity))
             .ToArray();
 
-        // A series that is empty or all zero hides the chart. A null RelativeHumidity is not zero,
-        // so a series of only nulls still counts as data.
+        // A series that is empty or all zero hides the chart. A null RelativeHumidity counts as
+        // no data, so a series of only nulls or zeros also hides it.
         if (HourlyValues.Length == 0 ||
-            HourlyValues.All(x => x.Value == 0))
+            HourlyValues.All(x => x.Value is null or 0))
         {
             ShowHourlyGraph = false;
             return;

@@ -111,10 +111,9 @@ public class PrecipitationViewModel : ForecastGraphViewModelBase
 		}
 
 		var now = TimeService.Instance.LocationNow;
-		// DateObject is dereferenced without a check here, so every hourly point must carry a
-		// date.
+		// Hourly points with no DateObject never match today's date and are left out.
 		var todayForecast = _hourlyForecast
-			.Where(x => x.DateObject!.Value.Date == now.Date)
+			.Where(x => x.DateObject?.Date == now.Date)
 			.ToArray();
 
 		// Total precipitation

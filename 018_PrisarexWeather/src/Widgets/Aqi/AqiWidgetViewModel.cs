@@ -167,10 +167,10 @@ public class AqiWidgetViewModel : ModelBase
         var now = TimeService.Instance.LocationNow;
         var today = now.Date;
 
-        // Matches the point for the current calendar hour in the location's local time. Every
-        // point must have DateObject set, or reading Value throws.
+        // Matches the point for the current calendar hour in the location's local time; a point
+        // with no DateObject never matches.
         var airQualityPoint = _hourlyAirQualityPoints
-            .FirstOrDefault(x => x.DateObject.Value.Date == today && x.DateObject.Value.Hour == now.Hour);
+            .FirstOrDefault(x => x.DateObject?.Date == today && x.DateObject?.Hour == now.Hour);
 
         // With no point for the current hour, the previously shown values stay as they were.
         if (airQualityPoint is null)
