@@ -325,7 +325,7 @@ public class LocationsViewModel : ViewModelBase
         }
 
         ModalDialogViewModel vm = _dialogStore.ModalDialog;
-        // Confirming runs the removal on a thread-pool task; the await resumes on the captured
+        // Confirming runs the removal on the calling UI thread; the await resumes on the captured
         // context.
         await vm.ShowAsync(
             DialogMessages.RemoveLocationTitle,
@@ -337,15 +337,15 @@ public class LocationsViewModel : ViewModelBase
                     vm.CloseAsync),
                 new ModalDialogButton(
                     DialogMessages.ConfirmButtonText,
-                    async () => await Task.Run(() => DeleteLocationConfirmed(model)).ConfigureAwait(false),
+                    () => { DeleteLocationConfirmed(model); return Task.CompletedTask; },
                     vm.CloseAsync)
             ]).ConfigureAwait(true);
     }
 
     /// <summary>
     /// Removes the specified location once the user has confirmed the deletion.
-    /// This runs on a background task to keep the location removal
-    /// out of the immediate UI interaction path.
+    /// This runs on the UI thread because it also updates
+    /// the bound location items collection.
     /// </summary>
     /// <param name="model">The location to remove from preferences.</param>
     private void DeleteLocationConfirmed(AddressLocationModel model)
