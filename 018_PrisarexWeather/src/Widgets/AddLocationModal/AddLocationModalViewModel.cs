@@ -128,7 +128,7 @@ public class AddLocationModalViewModel : Prisarex.Extensions.MVVM.V2.Models.Mode
                     countryCodes: null,
                     logger: _logger
                 )
-                .ConfigureAwait(continueOnCapturedContext: false);
+                .ConfigureAwait(continueOnCapturedContext: true);
 
             // A null array and an empty array are both treated as no matches. Otherwise only the
             // first entry for each latitude and longitude pair is listed.
