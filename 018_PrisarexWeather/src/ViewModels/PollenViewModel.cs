@@ -210,7 +210,7 @@ public class PollenViewModel : ActivatableViewModelBase {
                 _logger.CacheStale(4514);
 
                 // The day uses local time, not UTC, so it matches the user's calendar date.
-                var dayStr = $"{DateTime.Now:yyyy-MM-dd}";
+                var dayStr = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 
                 pollenTask = AtmosporeHelper.BuildPollenForecastAsync(
                     pollenApiKey,

@@ -298,7 +298,7 @@ namespace Prisarex.Weather.Widgets.CurrentForecast
 
 			// Builds a key at the top of the hour, so 14:37 now looks up yesterday's 14:00 point.
 			// It matches only if DateValue uses this exact text form.
-			var yesterdayDate = now.AddDays(-1).ToString("yyyy-MM-ddTHH:00");
+			var yesterdayDate = now.AddDays(-1).ToString("yyyy-MM-ddTHH:00", System.Globalization.CultureInfo.InvariantCulture);
 			YesterdayAtCurrentPoint = Array.Find(HourlyForecast, x => x.DateValue == yesterdayDate);
 
 			// When no point for yesterday exists, YesterdayText and YesterdayTemperatureComparison

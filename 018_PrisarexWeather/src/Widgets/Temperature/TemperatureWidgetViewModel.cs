@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Prisarex.Extensions.MVVM.V2.Models;
 using Prisarex.Weather.Helpers;
@@ -171,7 +172,7 @@ public class TemperatureWidgetViewModel : ModelBase
             DateTime yesterdayDate = todayDate.Value.AddDays( -1 );
             // The time is cut to the whole hour, so 14:37 today looks for the point whose
             // DateValue is yesterday's date at 14:00.
-            string targetDateValue = yesterdayDate.ToString( "yyyy-MM-ddTHH:00" );
+            string targetDateValue = yesterdayDate.ToString( "yyyy-MM-ddTHH:00", CultureInfo.InvariantCulture );
             // A null YesterdaysForecast also passes the length check above, so it must be tested
             // again here.
             YesterdayAtCurrentPoint = YesterdaysForecast != null
