@@ -92,6 +92,7 @@ public class OperationTests
     [InlineData(6.1, 1, 8, 16, true, "GenuineIntel", "1 processor(s) (8 core(s) w/ HyperThreading)")]
     [InlineData(5.1, 2, 4, 4, true, "GenuineIntel", "2 processor(s) (4 core(s) (or 2 core(s) w/ HyperThreading))")]
     [InlineData(6.1, 1, 8, 8, false, "AuthenticAMD", "1 processor(s) (8 core(s))")]
+    [InlineData(5.1, 0, 0, 0, false, "GenuineIntel", "0 processor(s) (0 core(s))")]
     public void Processor_CountText(double os, int count, int cores, int logical, bool ht, string maker, string expected)
     {
         var proc = new ProcessorInfo { Count = count, Cores = cores, LogicalProcessors = logical, IsHyperThreaded = ht, Manufacturer = maker };

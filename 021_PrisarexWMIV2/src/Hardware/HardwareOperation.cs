@@ -31,8 +31,8 @@ public static class HardwareOperation
     }
 
     /// <summary>
-    /// Builds text such as "2 processor(s) (8 core(s) w/ HyperThreading)". Count must be non-zero
-    /// when the first branch is not taken, or the division throws.
+    /// Builds text such as "2 processor(s) (8 core(s) w/ HyperThreading)". A Count of zero skips
+    /// the cores-per-socket check.
     /// </summary>
     public static string? GetProcessorCount(double osVersion, IProcessorInfo proc)
     {
@@ -58,7 +58,7 @@ public static class HardwareOperation
         else
         {
             // Check if cpu is "rated" for HyperThreading
-            if (cpuCores / cpuCount == 2 &&
+            if (cpuCount != 0 && cpuCores / cpuCount == 2 &&
                 isIntel)
             {
                 // YES - Show "cores"
