@@ -17,9 +17,9 @@ namespace Prisarex.NativeMethods.TerminalServices.Models
         public uint OutgoingFrames;
         public uint IncomingCompressedBytes;
         public uint OutgoingCompressedBytes;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = WINSTATIONNAME_LENGTH)]
         public string WinStationName;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = DOMAIN_LENGTH)]
         public string Domain;
         /// <summary>
         /// The marshalled size is 21, one more than USERNAME_LENGTH, which leaves room for the
