@@ -232,10 +232,7 @@ public class ItemsControlDragDropBehavior : Behavior<ItemsControl>
 
         if (previousContainer is not null && previousContainer != this._draggedContainer)
         {
-            SetIsDragging(previousContainer, value: false);
-            previousContainer.Opacity = 1.0;
-            previousContainer.RenderTransform = null;
-            previousContainer.ZIndex = 0;
+            RestoreContainer(previousContainer);
         }
 
         this.DragContainer();
@@ -261,16 +258,21 @@ public class ItemsControlDragDropBehavior : Behavior<ItemsControl>
     {
         if (this._draggedContainer is not null)
         {
-            SetIsDragging(this._draggedContainer, value: false);
-            this._draggedContainer.Opacity = 1.0;
-            this._draggedContainer.RenderTransform = null;
-            this._draggedContainer.ZIndex = 0;
+            RestoreContainer(this._draggedContainer);
             this._draggedContainer = null;
         }
 
         this._draggedItem = null;
         this._dropTargetItem = null;
         this._isDragging = false;
+    }
+
+    private static void RestoreContainer(Control container)
+    {
+        SetIsDragging(container, value: false);
+        container.Opacity = 1.0;
+        container.RenderTransform = null;
+        container.ZIndex = 0;
     }
 
     /// <summary>
