@@ -357,6 +357,8 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
                         else
                         {
                             SetConnectionHeaderView(Enums.ConnectionHeaderState.InputView);
+                            _isConnecting = false;
+                            SetConnectionButtonState(Enums.ConnectionState.Open);
                         }
                     }
                 };
@@ -607,6 +609,16 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
             };
             _bwConnectionTest.RunWorkerCompleted += (sender, args) =>
             {
+                // A test that threw ends the run as a failed mandatory test does.
+                if (finalVerdict && args.Error != null)
+                {
+                    finalVerdict = false;
+                    MessageBox.Show(currentTest.ErrorMessage, "The test failed", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    SetConnectionHeaderView(Enums.ConnectionHeaderState.InputView);
+                    SetMainBodyView(Enums.ConnectionView.NotConnected);
+                    _isConnecting = false;
+                    SetConnectionButtonState(Enums.ConnectionState.Open);
+                }
                 var result = "";
                 foreach (var test in App.GlobalVars.ConnectivityTests)
                 {
@@ -617,8 +629,8 @@ namespace Prisarex.AstronomyV2.UI.Controls.Main.ViewModels
                     result += test.Name + ": " + passFail + "\n";
                 }
                 result += "\n* Means the test is mandatory.";
-                // onFinally runs only when no mandatory test failed. On failure, the UI reset
-                // happens in ProgressChanged instead.
+                // onFinally runs only when no mandatory test failed and no test threw. On failure,
+                // the UI reset happens in ProgressChanged or above instead.
                 if (finalVerdict)
                 {
                     Log.AddEntry(Enums.LogEntryType.Information, machineName + ": Connectivity Tests Passed", "The requested connection to " + machineName + " was successful.", "The requested connection to " + machineName + " was successful.\n\nTest Results\n\n" + result);
