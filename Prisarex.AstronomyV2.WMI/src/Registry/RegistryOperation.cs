@@ -187,38 +187,38 @@ namespace Prisarex.AstronomyV2.WMI.Registry
             switch (regKeyType)
             {
                 case Enums.RegType.RegSz:
-                    var rk = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, computername);
-                    var sk = rk.OpenSubKey(sSubKeyName + @"\" + sValueName);
+                    var rk = RegistryKey.OpenRemoteBaseKey(registryRoot, computername);
+                    var sk = rk.OpenSubKey(sSubKeyName);
                     if (sk != null)
                     {
-                        result = sk.ToString();
+                        result = sk.GetValue(sValueName);
                     }
                     break;
 
                 case Enums.RegType.RegExpandSz:
-                    rk = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, computername);
-                    sk = rk.OpenSubKey(sSubKeyName + @"\" + sValueName);
+                    rk = RegistryKey.OpenRemoteBaseKey(registryRoot, computername);
+                    sk = rk.OpenSubKey(sSubKeyName);
                     if (sk != null)
                     {
-                        result = sk.ToString();
+                        result = sk.GetValue(sValueName);
                     }
                     break;
 
                 case Enums.RegType.RegMultiSz:
-                    rk = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, computername);
-                    sk = rk.OpenSubKey(sSubKeyName + @"\" + sValueName);
+                    rk = RegistryKey.OpenRemoteBaseKey(registryRoot, computername);
+                    sk = rk.OpenSubKey(sSubKeyName);
                     if (sk != null)
                     {
-                        result = sk.ToString();
+                        result = sk.GetValue(sValueName);
                     }
                     break;
 
                 case Enums.RegType.RegDword:
-                    rk = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, computername);
-                    sk = rk.OpenSubKey(sSubKeyName + @"\" + sValueName);
+                    rk = RegistryKey.OpenRemoteBaseKey(registryRoot, computername);
+                    sk = rk.OpenSubKey(sSubKeyName);
                     if (sk != null)
                     {
-                        result = sk.ToString();
+                        result = sk.GetValue(sValueName);
                     }
                     break;
                 // This branch opens registryRoot and returns GetValue's raw object: a byte array
