@@ -23,7 +23,7 @@ public abstract class WmiModelBase<TData, TDataModel> : IWmiModelBase<TData> whe
 	{
 		// A null config leaves the query builder as it is; the refresh runs either way.
 		if (config is not null) QueryBuilder.Update(config, interval);
-		Update();
+		Update(interval);
 	}
 
 	public abstract void Update(int interval = 2);

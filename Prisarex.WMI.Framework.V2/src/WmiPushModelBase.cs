@@ -88,6 +88,8 @@ where TDataModel : TData, new()
     /// <inheritdoc/>
     public override void Update(int interval = 2)
     {
+        // A config with no properties toggles nothing; only the WITHIN interval changes.
+        QueryBuilder?.Update(new object(), interval);
         Query = QueryBuilder != null
             ? QueryBuilder.Build()
             : Query;

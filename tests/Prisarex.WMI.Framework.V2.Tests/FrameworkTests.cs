@@ -105,4 +105,16 @@ public class FrameworkTests
         cim.Remove(w3svc);
         Assert.Equal(("deleted W3SVC", 0), (Next(), watch.Results.Length));
     }
+
+    [Fact]
+    public void PushModel_UpdateWithAnInterval_RebuildsTheWatcherQueryWithIt()
+    {
+        using var watch = new ServiceWatch(Machine(out _));
+        watch.CreateWatcher(m => watch.Results.FirstOrDefault(r => r.Name == m.Name));
+
+        watch.Update(7);
+        Assert.Contains("WITHIN 7 ", watch.QueryBuilder.Query);
+        watch.Update(new { Name = true }, 9);
+        Assert.Contains("WITHIN 9 ", watch.QueryBuilder.Query);
+    }
 }
