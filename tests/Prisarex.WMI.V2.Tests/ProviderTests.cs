@@ -95,6 +95,15 @@ public class ProviderTests
     }
 
     [Fact]
+    public void DiskDrive_SelectsTheSerialNumberOnceAndOnlyFromVersionSix()
+    {
+        var ms = Machine.New(out _);
+
+        Assert.DoesNotContain("SerialNumber", new DiskDriveInfoProvider(ms, 5.2).QueryBuilder.Query);
+        Assert.Single(new DiskDriveInfoProvider(ms, 10.0).QueryBuilder.Properties, p => p.WmiPropertyName == "SerialNumber");
+    }
+
+    [Fact]
     public void Services_AnAssociationGroupingWithoutAName_Throws()
     {
         Assert.Throws<Exception>(() => new ServiceInfoProvider(Machine.New(out _), "", ServiceGrouping.Dependent));

@@ -33,13 +33,11 @@ namespace Prisarex.WMI.V2.Hardware.Disk
                 .AddProperty(a => a.DeviceId, "DeviceID")
                 .AddProperty(a => a.Size, "Size")
                 .AddProperty(a => a.Model, "Model")
-                .AddProperty(a => a.SerialNumber, "SerialNumber")
                 .AddProperty(a => a.FirmwareRevision, "FirmwareRevision")
                 .AddProperty(a => a.InterfaceType, "InterfaceType")
                 .AddProperty(a => a.MediaType, "MediaType");
 
-            // SerialNumber is already in the base property list, so this block adds it a second
-            // time.
+            // SerialNumber exists from OS version 6 on; before that it is not selected.
             if (version >= 6.0)//>= Vista
             {
                 QueryBuilder
