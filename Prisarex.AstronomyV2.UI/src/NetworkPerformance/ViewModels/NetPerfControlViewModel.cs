@@ -562,7 +562,7 @@ namespace Prisarex.AstronomyV2.UI.Controls.NetworkPerformance.ViewModels
                                 ? dnsServers
                                 : "(none)";
 
-                            var dnsSuffixSearchOrder = curNetAdapterConfigInfo.DnsServerSearchOrder;
+                            var dnsSuffixSearchOrder = curNetAdapterConfigInfo.DnsDomainSuffixSearchOrder;
                             var suffixResult = NetworkPerformanceController.AssembleDnsSuffixSearchOrderList(dnsSuffixSearchOrder);
                             netPerfItem.DNSSuffixSearchOrder = !string.IsNullOrEmpty(suffixResult)
                                 ? suffixResult
