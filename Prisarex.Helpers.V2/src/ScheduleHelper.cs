@@ -189,10 +189,10 @@ namespace Prisarex.Helpers.V2
         public static DateTime[] GetValidMonthsBySchedule(DateTime startDate, DateTime endDate, int numberOfMonths, int dayOfMonth)
         {
             var validDates = new List<DateTime>();
-            // This is built before the argument checks, so a day beyond the month's length throws
-            // even for inputs that would return empty; a first date that falls before startDate
-            // is skipped.
-            var tempStartDate = new DateTime(startDate.Year, startDate.Month, dayOfMonth);
+            // A day beyond the start month's length takes its last day, as the loop does; a first
+            // date that falls before startDate is skipped.
+            var tempStartDate = new DateTime(startDate.Year, startDate.Month,
+                Math.Min(dayOfMonth, DateTime.DaysInMonth(startDate.Year, startDate.Month)));
 
             if (startDate == default(DateTime) || endDate == default(DateTime) || endDate < startDate)
                 return validDates.ToArray();
@@ -223,9 +223,10 @@ namespace Prisarex.Helpers.V2
         public static DateTime[] GetValidMonthsByOccurrence(DateTime startDate, int numberOfMonths, int dayOfMonth, 
                                                             int numberOfOccurrences = 1, int maximumYearsAllowed = 10) {
             var validDates = new List<DateTime>();
-            // Same construction as the range version; a day too large for the start month throws,
-            // and a date earlier than startDate is skipped.
-            var tempStartDate = new DateTime(startDate.Year, startDate.Month, dayOfMonth);
+            // Same construction as the range version; a day too large for the start month takes
+            // its last day, and a date earlier than startDate is skipped.
+            var tempStartDate = new DateTime(startDate.Year, startDate.Month,
+                Math.Min(dayOfMonth, DateTime.DaysInMonth(startDate.Year, startDate.Month)));
 
             if (startDate == default(DateTime) || validDates.Count >= numberOfOccurrences)
                 return validDates.ToArray();

@@ -126,7 +126,9 @@ public class HelpersTests
             ScheduleHelper.GetValidMonthsBySchedule(D(2024, 1, 15), D(2024, 4, 30), 1, 31));
         Assert.Equal(new[] { D(2024, 3, 10), D(2024, 5, 10), D(2024, 7, 10) },
             ScheduleHelper.GetValidMonthsByOccurrence(D(2024, 1, 15), 2, 10, 3));
-        Assert.Throws<ArgumentOutOfRangeException>(() => ScheduleHelper.GetValidMonthsBySchedule(D(2024, 2, 1), D(2024, 4, 30), 1, 31));
+        Assert.Equal(new[] { D(2024, 2, 29), D(2024, 3, 31), D(2024, 4, 30) },
+            ScheduleHelper.GetValidMonthsBySchedule(D(2024, 2, 1), D(2024, 4, 30), 1, 31));
+        Assert.Equal(new[] { D(2024, 4, 30), D(2024, 5, 31) }, ScheduleHelper.GetValidMonthsByOccurrence(D(2024, 4, 1), 1, 31, 2));
     }
 
     [Fact]
