@@ -28,13 +28,14 @@ public static class ColorExtensions
     /// Converts an Avalonia brush to the SKShader.
     /// </summary>
     /// <param name="brush">The Avalonia brush.</param>
+    /// <param name="bounds">The area the shader paints, against which relative points resolve.</param>
     /// <returns>An SK shader.</returns>
-    public static SKShader? ToSkiaShader(this IBrush brush)
+    public static SKShader? ToSkiaShader(this IBrush brush, Rect bounds)
     {
         // A solid brush is tried first; any brush that is neither solid nor linear-gradient, such
         // as a radial brush, yields null.
         var shader = GetColorShader(brush) ??
-                     GetLinearShader(brush);
+                     GetLinearShader(brush, bounds);
 
         return shader;
     }
@@ -59,18 +60,19 @@ public static class ColorExtensions
     /// Converts an Avalonia brush to the linear skia shader.
     /// </summary>
     /// <param name="brush">The Avalonia brush.</param>
+    /// <param name="bounds">The area the shader paints, against which relative points resolve.</param>
     /// <returns>An Skia linear shader.</returns>
-    public static SKShader? GetLinearShader(IBrush brush)
+    public static SKShader? GetLinearShader(IBrush brush, Rect bounds)
     {
         if (brush is not ILinearGradientBrush linearBrush)
         {
             return null;
         }
 
-        // StartPoint and EndPoint are passed as their raw values without resolving them against a
-        // bounds rectangle, so relative points stay in the 0-1 range rather than pixels.
-        var startPoint = linearBrush.StartPoint.ToSkiaPoint();
-        var endPoint = linearBrush.EndPoint.ToSkiaPoint();
+        // StartPoint and EndPoint are resolved against the bounds, so relative points in the 0-1
+        // range become pixels.
+        var startPoint = linearBrush.StartPoint.ToSkiaPoint(bounds);
+        var endPoint = linearBrush.EndPoint.ToSkiaPoint(bounds);
 
         // convert the gradient stops
         var gradientStops = linearBrush.GradientStops;
@@ -115,6 +117,7 @@ public static class ColorExtensions
     /// Coverts an Avalonia.RelativePoint to an SkiaSharp.SKPoint.
     /// </summary>
     /// <param name="relativePoint">The relative point.</param>
+    /// <param name="bounds">The rectangle a relative point is a fraction of.</param>
     /// <returns>An Skia point.</returns>
-    public static SKPoint ToSkiaPoint(this RelativePoint relativePoint) => new((float)relativePoint.Point.X, (float)relativePoint.Point.Y);
+    public static SKPoint ToSkiaPoint(this RelativePoint relativePoint, Rect bounds) => new((float)relativePoint.ToPixels(bounds).X, (float)relativePoint.ToPixels(bounds).Y);
 }
