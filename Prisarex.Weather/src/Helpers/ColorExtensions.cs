@@ -119,5 +119,9 @@ public static class ColorExtensions
     /// <param name="relativePoint">The relative point.</param>
     /// <param name="bounds">The rectangle a relative point is a fraction of.</param>
     /// <returns>An Skia point.</returns>
-    public static SKPoint ToSkiaPoint(this RelativePoint relativePoint, Rect bounds) => new((float)relativePoint.ToPixels(bounds).X, (float)relativePoint.ToPixels(bounds).Y);
+    public static SKPoint ToSkiaPoint(this RelativePoint relativePoint, Rect bounds)
+    {
+        var point = relativePoint.ToPixels(bounds);
+        return new((float)point.X, (float)point.Y);
+    }
 }
